@@ -1,0 +1,9 @@
+namespace exportation
+{
+    using commun;
+    using System.Windows.Forms;
+
+    public partial class OExportation 
+    {
+    }
+}

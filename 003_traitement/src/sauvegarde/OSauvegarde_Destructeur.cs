@@ -1,0 +1,8 @@
+namespace sauvegarde
+{
+    using commun;
+
+    public partial class OSauvegarde 
+    {
+    }
+}
