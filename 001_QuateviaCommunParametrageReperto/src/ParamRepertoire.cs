@@ -268,7 +268,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
                                 FileInfo FichierSource = new FileInfo(f);
                                 if (FichierSource.Name == "user.config")
                                 {
-                                    QUATEVIA.API.PP.Commun.Utils.QuateviaZipNetLib fichierZip = new QUATEVIA.API.PP.Commun.Utils.QuateviaZipNetLib();
+                                    Quatevia.Outils.ZipLib.QuateviaZipNetLib fichierZip = new Quatevia.Outils.ZipLib.QuateviaZipNetLib();
                                     fichierZip.ZipFileName = FichierZip;
                                     fichierZip.BaseDir = dossier;
                                     fichierZip.FolderToZip = rep2;
@@ -299,7 +299,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
             bool ret;
             try
             {
-                QUATEVIA.API.PP.Commun.Utils.QuateviaZipNetLib fichierZip = new QUATEVIA.API.PP.Commun.Utils.QuateviaZipNetLib();
+                Quatevia.Outils.ZipLib.QuateviaZipNetLib fichierZip = new Quatevia.Outils.ZipLib.QuateviaZipNetLib();
                 fichierZip.ZipFileName = FichierZip;
                 fichierZip.OutputFolder = RepertoireImport;
                 fichierZip.UnzipWithPath();

@@ -90,10 +90,10 @@ namespace Quatevia.Common.ePmsiInfo
             if ( paramInfoPMSI.Periode < 0 )
                 throw new Exception("Periode du PMSI non renseignée");
 
-            if ( paramInfoPMSI.ChampDuPMSI == EnumParamEpmsi.ChampPMSI.aucun )
+            if ( paramInfoPMSI.ChampDuPMSI == EnumParamEpmsi.ChampPMSI.NON_DEFINI )
                 throw new Exception("Champ du PMSI non renseigné");
 
-            if ( paramInfoPMSI.StatutEtablissement == EnumParamEpmsi.StatutEtab.aucun )
+            if ( paramInfoPMSI.StatutEtablissement == EnumParamEpmsi.StatutEtab.NON_DEFINI )
                 throw new Exception("Statut de l'étab non renseigné");
 
             this.thrGetInfos = new Thread(new ThreadStart(RecupereInfoPMSIFlux));

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 
-using Quatevia.Outils.ParamRep;
+using Quatevia.Commun.ParametrageRepertoire;
 
 namespace configuration
 {
@@ -58,7 +58,7 @@ namespace configuration
         {
             get
             {
-                DirApp = Quatevia.Outils.ParamRep.Properties.Settings.Default.RepertoireTravail;
+                DirApp = Quatevia.Commun.ParametrageRepertoire.Properties.Settings.Default.RepertoireTravail;
 
                 if(!Directory.Exists(DirApp))
                 {
@@ -75,7 +75,7 @@ namespace configuration
             }
             set
             {
-                if(Quatevia.Outils.ParamRep.ParamRepertoire.VerifAuthorisationRep(value))
+                if(Quatevia.Commun.ParametrageRepertoire.ParamRepertoire.VerifAuthorisationRep(value))
                 {
                     DirApp = value;
                     ParamRepertoire.SaveParamRepertoire(DirApp, DirSauv, null);
@@ -99,7 +99,7 @@ namespace configuration
         {
             get 
             {
-                DirSauv = Quatevia.Outils.ParamRep.Properties.Settings.Default.RepertoireSauvegarde;
+                DirSauv = Quatevia.Commun.ParametrageRepertoire.Properties.Settings.Default.RepertoireSauvegarde;
 
                 if(DirSauv == null || DirSauv == String.Empty)
                 {
@@ -411,7 +411,7 @@ namespace configuration
         {
             get
             {
-                DirLogCopy = Quatevia.Outils.ParamRep.Properties.Settings.Default.RepertoireLog;
+                DirLogCopy = Quatevia.Commun.ParametrageRepertoire.Properties.Settings.Default.RepertoireLog;
 
                 if (DirLogCopy == null || DirLogCopy == String.Empty)
                 {

@@ -80,7 +80,7 @@ namespace preface2008
             {
                 if (global::preface2008.Properties.Settings.Default.UpdateRequired == true)
                 {
-                    global::Quatevia.Outils.ParamRep.Properties.Settings.Default.Upgrade();
+                    global::Quatevia.Commun.ParametrageRepertoire.Properties.Settings.Default.Upgrade();
                     global::preface2008.Properties.Settings.Default.Upgrade();
                     global::preface2008.Properties.Settings.Default.UpdateRequired = false;
                 }

@@ -71,10 +71,10 @@ namespace sauvegarde
             }
             try
             {
-                Quatevia.ePMSI.ePmsiInfo.FichierVer ver;
+                Quatevia.Common.ePmsiInfo.FichierVer ver;
                 for (int i = 0; i < resultFiles.Count; i++)
                 {
-                    string[] strings = resultFiles[i].ToString().Split(new char[] { '\\' });
+                    string[] strings = resultFiles[i].ToString().Split(new char[] { '\\', '/' });
                     string destFileName = strings[strings.Length - 1];
                     // Error, difference and log text files are left out, so they never affect the
                     // signature.
@@ -89,8 +89,8 @@ namespace sauvegarde
                 // The names are sorted so the signature does not depend on the order in which the
                 // two lists were given.
                 Array.Sort<string>(files);
-                this.sSngDATIM = ControlIntegrite.CalculVersion(files);
-                ver = new Quatevia.ePMSI.ePmsiInfo.FichierVer(this.sSngDATIM, this.sSngCNAM, this._sNomSauv);
+                this.sSngDATIM = new Quatevia.Common.ePmsiInfo.Signature().CalculVersion(files);
+                ver = new Quatevia.Common.ePmsiInfo.FichierVer(this.sSngDATIM, this.sSngCNAM, this._sNomSauv);
                 ver.AjouterLigne("VERSION_PREFACE", this.CnfCurr.sVersion);
                 ver.Generer(new FileInfo(this.sFicSIGDATIM));
             }

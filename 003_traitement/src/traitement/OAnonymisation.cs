@@ -5,7 +5,7 @@ using System.Text;
 using Quatevia.Magiclib;
 using System.IO;
 using Quatevia.Outils.Crypto;
-using Quatevia.Outils.ParamRep;
+using Quatevia.Commun.ParametrageRepertoire;
 using commun;
 using commun.facture;
 

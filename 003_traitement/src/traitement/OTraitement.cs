@@ -7,7 +7,6 @@ using Quatevia.Outils.Crypto;
 using commun;
 using configuration;
 using exportation;
-using Outils.FichiersHelper;
 using preface2008.traitement.rapport;
 using sauvegarde;
 
@@ -758,7 +757,7 @@ namespace traitement
                     ListeFic[iF++] = OCnfTt.sDirRef + @"\nabm.ref";
                     ListeFic[iF++] = OCnfTt.sDirFmt + @"\rsf_l.fmt";
                     ListeFic[iF++] = OCnfTt.sPathApp + @"\LAMDA\sys\lamda.sig";
-                    result = Quatevia.ePMSI.ControlIntegrite.CalculVersion(ListeFic);
+                    result = new Quatevia.Common.ePmsiInfo.Signature().CalculVersion(ListeFic);
                 }
 
                 return result;
@@ -784,7 +783,7 @@ namespace traitement
 
             try
             {
-                return Quatevia.ePMSI.ControlIntegrite.CalculVersion(ListeFic);
+                return new Quatevia.Common.ePmsiInfo.Signature().CalculVersion(ListeFic);
             }
             catch (Exception ex)
             {
@@ -806,7 +805,7 @@ namespace traitement
 
             try
             {
-                return Quatevia.ePMSI.ControlIntegrite.CalculVersion(ListeFic);
+                return new Quatevia.Common.ePmsiInfo.Signature().CalculVersion(ListeFic);
             }
             catch (Exception ex)
             {

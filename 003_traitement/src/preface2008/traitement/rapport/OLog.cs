@@ -8,9 +8,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
 using commun;
-using PGICrypto;
-using ePMSIPrefacev2008;
-using controls;
 
 namespace preface2008.traitement.rapport
 {

@@ -1,0 +1,1 @@
+namespace Quatevia.Common.ePmsiInfo { public class CheckForUpdatesProxyAuthenticationForm : System.Windows.Forms.Form {} }
