@@ -1,16 +1,18 @@
+using System.IO;
 using Xunit;
 
 namespace PREFACE.Tests
 {
-    public class SmokeTests
+    public class StartTests
     {
         [Fact]
-        public void IniFile_RoundTrip()
+        public void Start_ShowsYearsAndPeriods()
         {
-            string sPath = System.IO.Path.GetTempFileName();
-            var oIni = new commun.IniFile(sPath);
-            oIni.IniWriteValue("Param", "Annee", "2024");
-            Assert.Equal("2024", oIni.IniReadValue("Param", "Annee"));
+            var oInstall = new Install();
+            var lstLines = oInstall.Run("start");
+            Assert.Empty(Install.Dialogs(lstLines).FindAll(d => d.Contains("Problème")));
+            Assert.Contains(lstLines, l => l.StartsWith("ANNEES|2024;"));
+            Assert.True(File.Exists(Path.Combine(oInstall.Work, "preface.ini")), string.Join("\n", lstLines));
         }
     }
 }
