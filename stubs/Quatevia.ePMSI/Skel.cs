@@ -1,5 +1,0 @@
-namespace Quatevia.ePMSI {
-public class ePOPArchive { public string Annee{get;set;} public string Finess{get;set;} public string Periode{get;set;} public string ArchiveFilePath{get;set;} public string ApplicationCible{get;set;} public string ChampPMSI{get;set;} public string TypeArchive{get;set;} public string Statut{get;set;} public string ApplicationGeneratrice{get;set;} public string SignatureApplicationGeneratrice{get;set;} public string ArchiveID{get;set;} public string NbPartiesArchive{get;set;} public string NumeroArchive{get;set;} public string DatafileName{get;set;} public string RepertoireTemporaire{get;set;} public void ajoutFichier(string f){} public void construitArchive(){} }
-public class Basket { public Basket(string s){} public void AddFile(string f){} public void Export(string d){} public static string CalculateEpopSigning(){ return ""; } }
-public class EPOPClientConfiguration { public void LoadFromFile(){} public string EpmsiURL{get;set;} } }
-namespace Quatevia.ePMSI.UI { public static class ClientTransmitter { public static void TransmitBasket(Quatevia.ePMSI.Basket b, Quatevia.ePMSI.EPOPClientConfiguration c){} } }
