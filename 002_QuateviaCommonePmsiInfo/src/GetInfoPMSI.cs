@@ -323,7 +323,7 @@ namespace Quatevia.Common.ePmsiInfo
             //Renseignement de l'url
             string strRet = null;
 
-            strRet = "https://www.epmsi.example/findFileData.do?";
+            strRet = AdresseServeur.Renseigne(CstEPmsiInfo.paramUrl.adress);
             strRet += "finess=";
             strRet += this.paramInfoPMSI.Finess;
             strRet += "&year=";

@@ -223,7 +223,7 @@ namespace Quatevia.Common.ePmsiInfo
         {
             string Url = null;
 
-            Url = "http://signature-datim.example/sign/inf_sign_datim.zhtm?";
+            Url = AdresseServeur.Renseigne("http://signature-datim.example/sign/inf_sign_datim.zhtm?");
             Url = Url + "finess=";
             Url = Url + paramSgnDatim.Finess;
             Url = Url + "&exercice=";
