@@ -1,1 +1,0 @@
-namespace Quatevia.Outils.ZipLib { public class QuateviaZipNetLib { public string ZipFileName{get;set;} public string BaseDir{get;set;} public string FolderToZip{get;set;} public string OutputFolder{get;set;} public void ZipFolderWithPath(){} public void UnzipWithPath(){} public void ZipFolder(){} public void Unzip(){} } }
