@@ -1,6 +1,6 @@
 // Stand-in for the Quatevia.ControlFinessv40 library (FINESS referential lookup), written from its
 // callers in PREFACE. It reads the plain text file finess.ref given to the constructor and returns
-// the rows whose searched column holds a value. It does no other lookup (no ARHGOS access).
+// the rows whose searched column holds a value. It does no other lookup.
 //
 // finess.ref: one row per year and per geographic FINESS, fields separated by ';',
 // lines starting with '#' and empty lines are skipped:
