@@ -1,1 +1,0 @@
-namespace Quatevia.Common.ePmsiInfo { public class CheckForUpdatesProxyAuthenticationForm : System.Windows.Forms.Form {} }
