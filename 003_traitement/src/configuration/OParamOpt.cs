@@ -52,6 +52,7 @@ namespace configuration
             // 
             // ucParamRep1
             // 
+            this.ucParamRep1.Dock = DockStyle.Fill;
             this.ucParamRep1.Location = new Point(12, 12);
             this.ucParamRep1.Name = "ucParamRep1";
             this.ucParamRep1.Size = new Size(626, 83);
@@ -67,6 +68,7 @@ namespace configuration
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "OParamOpt";
+            this.Padding = new Padding(12);
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Paramétrage des dossiers";

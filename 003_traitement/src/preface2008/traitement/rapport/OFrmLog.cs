@@ -114,7 +114,7 @@ namespace preface2008.traitement.rapport
             this.pnlRapport.BackColor = Color.White;
             this.pnlRapport.Dock = DockStyle.Fill;
             this.pnlRapport.Name = "pnlRapport";
-            this.pnlRapport.TabIndex = 0;
+            this.pnlRapport.TabIndex = 1;
             // 
             // pnlBas
             // 
@@ -122,7 +122,7 @@ namespace preface2008.traitement.rapport
             this.pnlBas.Dock = DockStyle.Bottom;
             this.pnlBas.Name = "pnlBas";
             this.pnlBas.Size = new Size(700, 40);
-            this.pnlBas.TabIndex = 1;
+            this.pnlBas.TabIndex = 0;
             // 
             // btnFermer
             // 
