@@ -56,6 +56,7 @@ namespace PREFACE.Tests
             oInfo.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
             oInfo.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(Home, ".local/share");
             oInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+            oInfo.EnvironmentVariables["LANG"] = "fr_FR";
             var oProc = Process.Start(oInfo);
             var oErr = oProc.StandardError.ReadToEndAsync();
             string sOut = oProc.StandardOutput.ReadToEnd();
