@@ -42,7 +42,7 @@ namespace PREFACE.Tests
                 Copy(sSub, Path.Combine(sTo, Path.GetFileName(sSub)));
         }
 
-        /// <summary>Starts the program with a scenario; returns the lines it printed.</summary>
+        /// <summary>Starts the program with a scenario (a static method "Class.Method" taking string[]); returns the lines it printed.</summary>
         public List<string> Run(string sScenario, params string[] args)
         {
             var oInfo = new ProcessStartInfo("mono", "\"" + Path.Combine(Dir, Path.GetFileName(typeof(Install).Assembly.Location)) + "\" " + sScenario + " " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
@@ -50,6 +50,7 @@ namespace PREFACE.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
+                StandardOutputEncoding = Encoding.GetEncoding(1252),
                 WorkingDirectory = Dir,
             };
             oInfo.EnvironmentVariables["HOME"] = Home;
@@ -92,7 +93,10 @@ namespace PREFACE.Tests
             var oTimer = new Timer { Interval = 200 };
             oTimer.Tick += (s, e) => Tick();
             oTimer.Start();
-            Scenarios.Prepare(args);
+            // args[0] names the scenario, a static method "Class.Method" of this assembly that queues the steps
+            int iPoint = args[0].LastIndexOf('.');
+            typeof(Robot).Assembly.GetType(args[0].Substring(0, iPoint)).GetMethod(args[0].Substring(iPoint + 1))
+                .Invoke(null, new object[] { args.Skip(1).ToArray() });
             try
             {
                 typeof(preface2008.ClassPp).Assembly.EntryPoint.Invoke(null, null);
