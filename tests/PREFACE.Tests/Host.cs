@@ -168,6 +168,7 @@ namespace PREFACE.Tests
                 Print("TIMEOUT");
                 Environment.Exit(2);
             }
+            bool bClosed = false;
             foreach (Form oForm in Application.OpenForms.Cast<Form>().ToArray())
             {
                 if (oForm is preface2008.ClassPp)
@@ -186,30 +187,37 @@ namespace PREFACE.Tests
                     Answers.Remove(oAnswer);
                 else if (!(oForm.GetType().Name == "MessageBoxForm" && PressButton(oForm, Field<Button[]>(oForm, "buttons")[0].Text)))
                     oForm.Close();
+                bClosed = true;
             }
-            if (Window == null || !Window.Visible || bInStep || bEnded || Application.OpenForms.Count > 1)
+            // a dialog answered in this tick is still in its modal loop: the next step waits for the next tick
+            if (bClosed || Window == null || !Window.Visible || bInStep || bEnded || Application.OpenForms.Count > 1)
                 return;
             bInStep = true;
-            try
+            // the step runs after this tick: Mono does not tick a timer again while its tick runs,
+            // so the dialogs that a step opens are answered from the ticks of their own modal loop
+            Window.BeginInvoke((MethodInvoker)delegate
             {
-                if (Steps.Count > 0)
-                    Steps.Dequeue()();
-                else
+                try
                 {
-                    bEnded = true;
-                    Print("TITLE|" + Window.Text);
-                    Print("STATUS|" + Field<StatusBarPanel>(Window, "sbEtap").Text);
-                    Window.Close();
+                    if (Steps.Count > 0)
+                        Steps.Dequeue()();
+                    else
+                    {
+                        bEnded = true;
+                        Print("TITLE|" + Window.Text);
+                        Print("STATUS|" + Field<StatusBarPanel>(Window, "sbEtap").Text);
+                        Window.Close();
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                Print("EXCEPTION|" + (ex.InnerException ?? ex));
-            }
-            finally
-            {
-                bInStep = false;
-            }
+                catch (Exception ex)
+                {
+                    Print("EXCEPTION|" + (ex.InnerException ?? ex));
+                }
+                finally
+                {
+                    bInStep = false;
+                }
+            });
         }
     }
 }
