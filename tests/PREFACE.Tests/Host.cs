@@ -169,6 +169,8 @@ namespace PREFACE.Tests
                 Environment.Exit(2);
             }
             bool bClosed = false;
+            // a hidden dialog may be shown again (the program's OpenFileDialog): it is answered each time
+            Seen.RemoveWhere(f => !f.Visible);
             foreach (Form oForm in Application.OpenForms.Cast<Form>().ToArray())
             {
                 if (oForm is preface2008.ClassPp)
