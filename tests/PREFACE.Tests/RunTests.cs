@@ -70,7 +70,7 @@ namespace PREFACE.Tests
             l.AddRange(RsfAce.Patient(S, "1010199000044", "260000104", "01012001", "25012026", "25012026", "M", "20000", actes: new[] { "B25012026", "C30012026" }));
             // exit before entry (F001) and its B before the entry (F003) with a non-numeric amount (V003)
             var p5 = RsfAce.Patient(N, "2770599000055", "260000105", "10051977", "28012026", "27012026", "2", "59000", actes: new[] { "B27012026" });
-            p5[1] = p5[1].Substring(0, 95) + "00017A0" + p5[1].Substring(102);
+            p5[1] = p5[1].Substring(0, 95) + "00017A0" + p5[1].Substring(102);   // MONTANT_REMB_AMO (pos 96, 8) = 00017A00
             l.AddRange(p5);
             return l;
         }
