@@ -49,6 +49,8 @@ namespace PREFACE.Tests
                 Func<string, GetSgnDatim> Datim = p => new GetSgnDatim(new ParamSgnDatim { Finess = "990000018", Annee = "2026", Periode = p, ChampDuPMSI = "mco", StatutEtablissement = "dgf", TypeFichier = "ver" });
                 Robot.Print("CONNEXION|" + Info(1).TesterConnexionPMSI());
                 var oServeur = Process.Start(new ProcessStartInfo("mono", "\"" + args[1] + "\" \"" + args[2] + "\" " + args[3]) { UseShellExecute = false, RedirectStandardOutput = true });
+                // a query that fails shows its message box from its own thread while this one waits for it: end the program
+                var oGarde = new System.Threading.Timer(o => { oServeur.Kill(); Robot.Print("BLOQUE"); Environment.Exit(3); }, null, 30000, -1);
                 try
                 {
                     oServeur.StandardOutput.ReadLine();
@@ -62,6 +64,7 @@ namespace PREFACE.Tests
                 }
                 finally
                 {
+                    oGarde.Dispose();
                     oServeur.Kill();
                 }
             });
