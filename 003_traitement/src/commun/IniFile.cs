@@ -30,11 +30,18 @@ namespace commun
                 string sTrim = sLigne.Trim();
                 if (sTrim.StartsWith("[") && sTrim.EndsWith("]"))
                     sSectionCurr = sTrim.Substring(1, sTrim.Length - 2);
-                else if (String.Equals(sSectionCurr, sSection, StringComparison.OrdinalIgnoreCase) && sTrim.Contains("=")
-                    && String.Equals(sTrim.Substring(0, sTrim.IndexOf('=')).Trim(), sKey, StringComparison.OrdinalIgnoreCase))
+                else if (String.Equals(sSectionCurr, sSection, StringComparison.OrdinalIgnoreCase) && EstCle(sTrim, sKey))
                     return sTrim.Substring(sTrim.IndexOf('=') + 1).Trim();
             }
             return String.Empty;
+        }
+
+        /// <summary>
+        /// Vrai si la ligne est "Cle=Valeur" pour la clé donnée (casse ignorée)
+        /// </summary>
+        private static bool EstCle(string sTrim, string sKey)
+        {
+            return sTrim.Contains("=") && String.Equals(sTrim.Substring(0, sTrim.IndexOf('=')).Trim(), sKey, StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
@@ -58,8 +65,7 @@ namespace commun
                     if (String.Equals(sTrim.Substring(1, sTrim.Length - 2), sSection, StringComparison.OrdinalIgnoreCase))
                         iSection = i;
                 }
-                else if (iSection >= 0 && sTrim.Contains("=")
-                    && String.Equals(sTrim.Substring(0, sTrim.IndexOf('=')).Trim(), sKey, StringComparison.OrdinalIgnoreCase))
+                else if (iSection >= 0 && EstCle(sTrim, sKey))
                 {
                     lstLignes[i] = sKey + "=" + sValue;
                     File.WriteAllLines(sPath, lstLignes.ToArray(), Encoding.Default);
