@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using Quatevia.Commun.ParametrageRepertoire.Properties;
@@ -259,7 +260,8 @@ namespace Quatevia.Commun.ParametrageRepertoire
                     DirectoryInfo DossierSource = new DirectoryInfo(rep);
                     if (DossierSource.Name.Contains(Logiciel))
                     {
-                        string[] Editeurutilisateur = Directory.GetDirectories(rep);
+                        // les sous-dossiers (un par version sous Windows) et le dossier lui-même (Mono y garde user.config)
+                        List<string> Editeurutilisateur = new List<string>(Directory.GetDirectories(rep)) { rep };
                         foreach (string rep2 in Editeurutilisateur)
                         {
                             string[] Fichiers = Directory.GetFiles(rep2);

@@ -43,11 +43,24 @@ namespace PREFACE.Tests
             Robot.Print("A|" + MapFolder.VolumeFunctions.DriveIsMappedTo("A:"));
         }
 
+        /// <summary>The report window shown after the run: its first link is clicked.</summary>
+        private static bool Lien(Form f)
+        {
+            if (f.Text != "Rapport d'erreur du logiciel PREFACE")
+                return false;
+            LinkLabel oLien = Robot.All(f).OfType<LinkLabel>().First();
+            f.GetType().GetMethod("lnkFicErr_LinkClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(f, new object[] { oLien, null });
+            f.Close();
+            return true;
+        }
+
         /// <summary>args: invoice file, export folder.</summary>
         public static void Apres(string[] args)
         {
             Robot.Step(() => Robot.Click("rapportSynthèseToolStripMenuItem_Click"));
+            Robot.Answer(Lien);
             Traite(args[0]);
+            Robot.Step(() => Robot.Click("mniFicCorresp_Click"));
             Robot.Step(() =>
             {
                 Ctl<FolderBrowserDialog>("fbdSvExp").SelectedPath = args[1];
@@ -121,6 +134,7 @@ namespace PREFACE.Tests
 
         private static Install Installe;
         private static List<string> LignesApres, LignesReprise;
+        private static string[] OuvertsApres, OuvertsReprise;
 
         /// <summary>One install for jobs 6 to 9 and 11 to 13: a run and what follows it, then the next start.</summary>
         public AfterRunTests()
@@ -130,7 +144,9 @@ namespace PREFACE.Tests
             Installe = new Install();
             Directory.CreateDirectory(Path.Combine(Installe.Home, "exp"));
             LignesApres = Installe.Run("PREFACE.Tests.AfterRunTests.Apres", Facture(Installe), Path.Combine(Installe.Home, "exp"));
+            OuvertsApres = Installe.OpenedFiles();
             LignesReprise = Installe.Run("PREFACE.Tests.AfterRunTests.Reprise");
+            OuvertsReprise = Installe.OpenedFiles();
         }
 
         /// <summary>The working folder as the program names it.</summary>
@@ -159,9 +175,12 @@ namespace PREFACE.Tests
                 Assert.Contains(sSection, sPrecedent);
             }
             Assert.Contains("260000101;000000001", sRapport);
-            // the previous run's text report is handed to Process.Start, which fails under this Mono
-            int iPrecedent = LignesReprise.IndexOf("DIALOG|Rapport du traitement précédent|Vous allez visualiser le rapport du traitement précédent");
-            Assert.StartsWith("EXCEPTION|System.ComponentModel.Win32Exception (0x80004005): Access denied", LignesReprise[iPrecedent + 1]);
+            // handed to xdg-open: the report window's first link and the correspondence file of the run, then the previous run's text report
+            string sLog = Installe.Work + "/log/990000018.2026.1.";
+            Assert.Equal(new[] { sLog + "rsf.err.txt", sLog + "corresp.txt" }, OuvertsApres);
+            Assert.Contains("DIALOG|Rapport du traitement précédent|Vous allez visualiser le rapport du traitement précédent", LignesReprise);
+            Assert.Equal(sLog + "rsf.log.txt", OuvertsReprise.First());
+            Assert.DoesNotContain(LignesApres.Concat(LignesReprise), l => l.StartsWith("EXCEPTION|"));
         }
 
         [Fact]
@@ -191,8 +210,7 @@ namespace PREFACE.Tests
         [Fact]
         public void Manuel_OpensThePdf()
         {
-            // the installed doc/preface.pdf is found and handed to Process.Start, which fails under this Mono
-            Assert.Contains("Information|Access denied", Install.Dialogs(LignesReprise));
+            Assert.Equal(new[] { Installe.Dir + "/doc/preface.pdf" }, OuvertsReprise.Skip(1));
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace PREFACE.Tests
     public class Install
     {
         public static readonly string BuildDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../build"));
-        public readonly string Dir, Home, Work;
+        public readonly string Dir, Home, Work, Opened;
 
         public Install()
         {
@@ -31,6 +31,19 @@ namespace PREFACE.Tests
             File.Copy(sSelf, Path.Combine(Dir, Path.GetFileName(sSelf)));
             File.Copy(Path.Combine(Dir, "PREFACE.exe.config"), Path.Combine(Dir, Path.GetFileName(sSelf) + ".config"));
             Directory.CreateDirectory(Home);
+            // a stand-in xdg-open, first on the program's PATH, records each file handed to it
+            Opened = Path.Combine(sRoot, "opened.txt");
+            Directory.CreateDirectory(Path.Combine(sRoot, "bin"));
+            File.WriteAllText(Path.Combine(sRoot, "bin/xdg-open"), "#!/bin/sh\necho \"$1\" >> \"" + Opened + "\"\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(sRoot, "bin/xdg-open") + "\"").WaitForExit();
+        }
+
+        /// <summary>The files handed to xdg-open since the last call.</summary>
+        public string[] OpenedFiles()
+        {
+            string[] tFiles = File.Exists(Opened) ? File.ReadAllLines(Opened) : new string[0];
+            File.Delete(Opened);
+            return tFiles;
         }
 
         private static void Copy(string sFrom, string sTo)
@@ -58,6 +71,7 @@ namespace PREFACE.Tests
             oInfo.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(Home, ".local/share");
             oInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
             oInfo.EnvironmentVariables["LANG"] = "fr_FR";
+            oInfo.EnvironmentVariables["PATH"] = Path.GetDirectoryName(Opened) + "/bin:" + Environment.GetEnvironmentVariable("PATH");
             var oProc = Process.Start(oInfo);
             var oErr = oProc.StandardError.ReadToEndAsync();
             string sOut = oProc.StandardOutput.ReadToEnd();

@@ -29,10 +29,9 @@ namespace PREFACE.Tests
                 Robot.Print("SAVE|" + ParamRepertoire.SaveParamRepertoire(args[0] + "/travail", null, args[0] + "/log"));
                 oSettings.Reload();
                 Robot.Print("SETTINGS|" + oSettings.RepertoireTravail + "|" + (oSettings.RepertoireSauvegarde == sSauvegarde) + "|" + oSettings.RepertoireLog);
-                // the settings file where the library looks for it: LocalApplicationData\Quatevia\<program>_<...>\<version>\user.config
-                string sQuatevia = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/Quatevia";
-                string sVersion = Directory.CreateDirectory(sQuatevia + "/PREFACE.exe_Url_test/1.0.0.0").FullName;
-                File.Copy(Directory.GetFiles(sQuatevia, "user.config", SearchOption.AllDirectories)[0], sVersion + "/user.config");
+                // the settings file as Mono leaves it: LocalApplicationData/Quatevia/<program>_Url_<hash>/user.config (no version folder)
+                string sQuatevia = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/Quatevia/";
+                Robot.Print("CONFIG|" + Directory.GetFiles(sQuatevia, "user.config", SearchOption.AllDirectories).Single().Substring(sQuatevia.Length));
                 Robot.Print("EXPORT|" + ParamRepertoire.ExporterParametre("PREFACE", args[0] + "/param.zip") + "|" + ParamRepertoire.ExporterParametre("AUTRE", args[0] + "/autre.zip"));
                 Robot.Print("IMPORT|" + ParamRepertoire.ImporterParametre(args[0] + "/param.zip", args[0] + "/import") + "|" + ParamRepertoire.ImporterParametre(args[0] + "/autre.zip", args[0] + "/import"));
             });
@@ -108,9 +107,12 @@ namespace PREFACE.Tests
             Assert.Equal("True", Valeur(lstLignes, "SAVE"));
             Assert.Equal(oInstall.Home + "/travail|True|" + oInstall.Home + "/log", Valeur(lstLignes, "SETTINGS"));
             Assert.Equal("True|False", Valeur(lstLignes, "EXPORT"));
-            Assert.Equal("PREFACE.exe_Url_test/1.0.0.0/user.config", ZipFile.OpenRead(Path.Combine(oInstall.Home, "param.zip")).Entries.Single().FullName);
+            string sConfig = Valeur(lstLignes, "CONFIG");
+            Assert.Matches("^PREFACE\\.Tests\\.exe_Url_\\w+/user\\.config$", sConfig);
+            Assert.Equal(sConfig, ZipFile.OpenRead(Path.Combine(oInstall.Home, "param.zip")).Entries.Single().FullName);
             Assert.Equal("True|False", Valeur(lstLignes, "IMPORT"));
-            Assert.Contains("<value>" + oInstall.Home + "/travail</value>", File.ReadAllText(Path.Combine(oInstall.Home, "import/PREFACE.exe_Url_test/1.0.0.0/user.config")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(oInstall.Home, ".local/share/Quatevia", sConfig)), File.ReadAllBytes(Path.Combine(oInstall.Home, "import", sConfig)));
+            Assert.Contains("<value>" + oInstall.Home + "/travail</value>", File.ReadAllText(Path.Combine(oInstall.Home, "import", sConfig)));
         }
 
         /// <summary>MD5 in base 32 as e-PMSI writes it: each byte as two characters 0-9A-V (its upper 3 bits, its lower 5 bits).</summary>

@@ -335,7 +335,7 @@ namespace preface2008
             {
                 if (File.Exists(OConfCurr.sFicDoc))
                 {
-                    Process.Start(OConfCurr.sFicDoc);
+                    commun.ODocument.Ouvrir(OConfCurr.sFicDoc);
                 }
             }
             catch (System.Exception excep)
@@ -369,12 +369,12 @@ namespace preface2008
             if (this.sFicCorresp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(sFicCorresp))
             {
-                Process.Start(sFicCorresp);
+                commun.ODocument.Ouvrir(sFicCorresp);
                 return;
             }
             MessageBox.Show("Ce fichier n'a pas été généré ou n'existe pas", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -576,7 +576,7 @@ namespace preface2008
                 {
                     if (ficLog.EndsWith(".txt"))
                     {
-                        Process.Start(ficLog);
+                        commun.ODocument.Ouvrir(ficLog);
                     }
                 }
             }
@@ -744,7 +744,7 @@ namespace preface2008
             if (this.sLogPreTt == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(sLogPreTt))
@@ -754,12 +754,12 @@ namespace preface2008
                 {
                     if (MessageBox.Show("Le fichier de rapport 'Contrôle des enregistrements de facture' est volumineux (plus de 50 Mo).\r\nVoulez-vous le consulter maintenant ?", "Avertissement", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        Process.Start(sLogPreTt);
+                        commun.ODocument.Ouvrir(sLogPreTt);
                     }
                 }
                 else
                 {
-                    Process.Start(sLogPreTt);
+                    commun.ODocument.Ouvrir(sLogPreTt);
                 }
                 return;
             }
@@ -774,12 +774,12 @@ namespace preface2008
             if (this.sLogPreTtErr == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(this.sLogPreTtErr))
             {
-                Process.Start(this.sLogPreTtErr);
+                commun.ODocument.Ouvrir(this.sLogPreTtErr);
                 return;
             }
             MessageBox.Show("Ce fichier n'a pas été généré ou n'existe pas", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -794,7 +794,7 @@ namespace preface2008
             if (this.sLogCtlRSF == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(sLogCtlRSF))
@@ -804,12 +804,12 @@ namespace preface2008
                 {
                     if (MessageBox.Show("Le fichier de rapport 'Contrôle des enregistrements de facture' est volumineux (plus de 50 Mo).\r\nVoulez-vous le consulter maintenant ?", "Avertissement", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        Process.Start(sLogCtlRSF);
+                        commun.ODocument.Ouvrir(sLogCtlRSF);
                     }
                 }
                 else
                 {
-                    Process.Start(sLogCtlRSF);
+                    commun.ODocument.Ouvrir(sLogCtlRSF);
                 }
                 return;
             }
@@ -825,7 +825,7 @@ namespace preface2008
             if (this.sErrCtlRSF == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(this.sErrCtlRSF))
@@ -835,12 +835,12 @@ namespace preface2008
                 {
                     if (MessageBox.Show("Le fichier de rapport 'Contrôle des enregistrements de facture' est volumineux (plus de 50 Mo).\r\nVoulez-vous le consulter maintenant ?", "Avertissement", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        Process.Start(sErrCtlRSF);
+                        commun.ODocument.Ouvrir(sErrCtlRSF);
                     }
                 }
                 else
                 {
-                    Process.Start(sErrCtlRSF);
+                    commun.ODocument.Ouvrir(sErrCtlRSF);
                 }
                 return;
             }
@@ -862,7 +862,7 @@ namespace preface2008
             if (this.sLogFactDet == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(sLogFactDet))
@@ -872,12 +872,12 @@ namespace preface2008
                 {
                     if (MessageBox.Show("Le fichier de rapport 'Erreurs sur factures' est volumineux (plus de 50 Mo).\r\nVoulez-vous le consulter maintenant ?", "Avertissement", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        Process.Start(sLogFactDet);
+                        commun.ODocument.Ouvrir(sLogFactDet);
                     }
                 }
                 else
                 {
-                    Process.Start(sLogFactDet);
+                    commun.ODocument.Ouvrir(sLogFactDet);
                 }
                 return;
             }
@@ -892,7 +892,7 @@ namespace preface2008
             if (this.sLogFact == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Process.Start(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
                 return;
             }
             if (File.Exists(sLogFact))
@@ -902,12 +902,12 @@ namespace preface2008
                 {
                     if (MessageBox.Show("Le fichier de rapport 'Erreurs sur factures' est volumineux (plus de 50 Mo).\r\nVoulez-vous le consulter maintenant ?", "Avertissement", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        Process.Start(sLogFact);
+                        commun.ODocument.Ouvrir(sLogFact);
                     }
                 }
                 else
                 {
-                    Process.Start(sLogFact);
+                    commun.ODocument.Ouvrir(sLogFact);
                 }
                 return;
             }

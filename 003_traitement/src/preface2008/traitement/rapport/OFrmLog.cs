@@ -6,7 +6,6 @@
  * its header declares, so the file is read back with that same encoding.
  */
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -89,7 +88,7 @@ namespace preface2008.traitement.rapport
             {
                 if (File.Exists(sFic))
                 {
-                    Process.Start(sFic);
+                    commun.ODocument.Ouvrir(sFic);
                     return;
                 }
                 MessageBox.Show("Ce fichier n'a pas été généré ou n'existe pas", "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
