@@ -130,13 +130,17 @@ namespace Quatevia.Commun.ParametrageRepertoire
                     // rejected, and so is "d:\Data".
                     MessageBox.Show("Répertoire non autorisé, Veuillez vérifier ce paramétrage.",
                         "Paramétrage", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                    // With backup management on, an empty backup box ends the click here with no
-                    // message and no save.
                     return;
                 }
                 // vérifier si le répertoire de sauvegarde n'est pas vide en cas de besoin
                 if (ParamRepertoire.GererRepSauvegarde && string.IsNullOrEmpty(txtRepSauvegarde.Text))
+                {
+                    // With backup management on, an empty backup box ends the click here with the
+                    // empty-path message and no save.
+                    MessageBox.Show("Vous devez saisir un répertoire valide  OU  cliquer sur le bouton  (...) pour choisir un répertoire. "
+                                    , "Paramétrage", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
+                }
      
 
                 /************** vérifier si les répertoires sont différents de l'ancienne valeur saisie *******************/
@@ -155,14 +159,16 @@ namespace Quatevia.Commun.ParametrageRepertoire
                 if (txtRepTravail.Text != _repTravailOld || txtRepSauvegarde.Text != _repSauvegardeOld)
                 {
                     // Changement de répertoires depuis l'ancienne valeur.
-                    ModifierRepTravail();
-                    // A return inside ModifierRepTravail (user declines creation, creation fails)
-                    // does not stop this flow: the backup step and MethodeDelegEnregistrer still
-                    // run.
+                    // When a step is not applied (user declines creation, creation or saving fails),
+                    // the flow stops here: the window stays open and MethodeDelegEnregistrer is
+                    // not called.
+                    if (!ModifierRepTravail())
+                        return;
                     if (ParamRepertoire.GererRepSauvegarde)
                     {
                         // vérification de l'authorisation et l'existance du répertoire
-                        ModifierRepSauvegarde();
+                        if (!ModifierRepSauvegarde())
+                            return;
                     }
                 }
 
@@ -187,7 +193,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
         /// Effectuer la modification vers le nouveau répertoire 
         /// après avoir transférer les fichiers depuis l'ancien répertoire.
         /// </summary>
-        private void ModifierRepTravail()
+        private bool ModifierRepTravail()
         {
             // The target must exist or be created, and an existing one must pass
             // VerifAuthorisationRep. Then, only if the path changed, the folder is either adopted
@@ -197,7 +203,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
                 //vérifier si le répertoire existe et si il peut être utilisé.
                 if (!Directory.Exists(txtRepTravail.Text))
                 {
-                    // Declining creation returns without saving. A folder created here continues
+                    // Declining creation returns false without saving. A folder created here continues
                     // to the change check without the VerifAuthorisationRep call, which runs only
                     // for folders that already existed.
                     if (MessageBox.Show("Répertoire inexistant, Voulez vous le créer ?"
@@ -214,12 +220,12 @@ namespace Quatevia.Commun.ParametrageRepertoire
                             // btnEnreg_Click.
                             MessageBox.Show("Erreur lors de la création du répertoire, Veuillez saisir un répertoire valide pour continuer."
                                 , "Paramétrage", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                            return;
+                            return false;
                         }
                     }
                     else
                     {
-                        return;
+                        return false;
                     }
 
                 }
@@ -249,6 +255,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
                         if (!ParamRepertoire.SaveParamRepertoire(txtRepTravail.Text, null,null))
                         {
                             MessageBox.Show("Erreur lors de l'enregistrement des paramétres. Veuillez vérifier les droits d'accés", "Paramétrage répertoires", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return false;
                         }
 
                         MessageBox.Show("                                         Enregistrement correcte   \n       Veuillez redémarrer votre application  pour utiliser  les nouveaux répertoires de travail."
@@ -267,6 +274,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
                             // The copy from _repTravailOld has already run, so files sit in the
                             // new folder even when this save failure is reported.
                             MessageBox.Show("Erreur lors de l'enregistrement des paramétres. Veuillez vérifier les droits d'accés", "Paramétrage répertoires", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return false;
                         }
 
                         MessageBox.Show("                                             Enregistrement correcte   \n  Les fichiers de travail ont été transféré vers le nouveau répertoire. Veuillez redémarrer votre application  pour utiliser  les nouveaux répertoires de travail."
@@ -276,6 +284,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
                         _repTravailOld = txtRepTravail.Text;                        
                     }
                 }
+                return true;
             }
             catch (Exception ex)
             {
@@ -289,7 +298,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
         /// Effectuer la modification vers le nouveau répertoire 
         /// après avoir transférer les fichiers depuis l'ancien répertoire.
         /// </summary>
-        private void ModifierRepSauvegarde()
+        private bool ModifierRepSauvegarde()
         {
             // Runs whenever either path differs from its baseline, so an unchanged backup folder
             // is saved again and its confirmation shown when only the working folder changed.
@@ -307,7 +316,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
                     }
                     else
                     {
-                        return;
+                        return false;
                     }
 
                 }
@@ -325,11 +334,12 @@ namespace Quatevia.Commun.ParametrageRepertoire
                     // Only the backup path is passed for saving; the working path and the third
                     // argument are null.
                     MessageBox.Show("Erreur lors de l'enregistrement des paramétres. Veuillez vérifier les droits d'accés", "Paramétrage répertoires", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
                 }
 
                 MessageBox.Show("                                             Enregistrement correcte   \n  Répertoires de sauvegardes mis à jour. Veuillez redémarrer votre application"
                     , "Paramétrage", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                return;
+                return true;
             }
             catch (Exception ex)
             {
@@ -348,23 +358,25 @@ namespace Quatevia.Commun.ParametrageRepertoire
         {
             try
             {
-                FolderBrowserDialog fldDial = new FolderBrowserDialog();
-                // Cancelling the dialog leaves the box unchanged.
-                if (fldDial.ShowDialog() == DialogResult.OK)
+                using (FolderBrowserDialog fldDial = new FolderBrowserDialog())
                 {
-                    // vérifier si le répertoire choisit est autorisé avant d'afficher la valeur choisit.
-                    if (ParamRepertoire.VerifAuthorisationRep(fldDial.SelectedPath))
+                    // Cancelling the dialog leaves the box unchanged.
+                    if (fldDial.ShowDialog() == DialogResult.OK)
                     {
-                        // The chosen path is shown as the dialog returns it. Backslash cleanup and
-                        // the G:/D: drive rule apply only on save, so a permitted folder on
-                        // another drive is accepted here but rejected at save.
-                        txtRepTravail.Text = fldDial.SelectedPath;                        
-                    }
-                    else
-                    {
-                        // Thrown inside the try so the catch below shows the message and the box
-                        // keeps its previous value.
-                        throw new Exception(Message.MSG_DIRECTORY_NOT_AUTORISED);
+                        // vérifier si le répertoire choisit est autorisé avant d'afficher la valeur choisit.
+                        if (ParamRepertoire.VerifAuthorisationRep(fldDial.SelectedPath))
+                        {
+                            // The chosen path is shown as the dialog returns it. Backslash cleanup and
+                            // the G:/D: drive rule apply only on save, so a permitted folder on
+                            // another drive is accepted here but rejected at save.
+                            txtRepTravail.Text = fldDial.SelectedPath;                        
+                        }
+                        else
+                        {
+                            // Thrown inside the try so the catch below shows the message and the box
+                            // keeps its previous value.
+                            throw new Exception(Message.MSG_DIRECTORY_NOT_AUTORISED);
+                        }
                     }
                 }
             }
@@ -384,19 +396,21 @@ namespace Quatevia.Commun.ParametrageRepertoire
         {
             try
             {
-                FolderBrowserDialog fldDial = new FolderBrowserDialog();
-                if (fldDial.ShowDialog() == DialogResult.OK)
+                using (FolderBrowserDialog fldDial = new FolderBrowserDialog())
                 {
-                    // vérifier si le répertoire choisit est autorisé avant d'afficher la valeur choisit.
-                    if (ParamRepertoire.VerifAuthorisationRep(fldDial.SelectedPath))
+                    if (fldDial.ShowDialog() == DialogResult.OK)
                     {
-                        // Same rule as the working folder: the backup path is shown only after
-                        // VerifAuthorisationRep accepts it.
-                        txtRepSauvegarde.Text = fldDial.SelectedPath;
-                    }
-                    else
-                    {
-                        throw new Exception(Message.MSG_DIRECTORY_NOT_AUTORISED);
+                        // vérifier si le répertoire choisit est autorisé avant d'afficher la valeur choisit.
+                        if (ParamRepertoire.VerifAuthorisationRep(fldDial.SelectedPath))
+                        {
+                            // Same rule as the working folder: the backup path is shown only after
+                            // VerifAuthorisationRep accepts it.
+                            txtRepSauvegarde.Text = fldDial.SelectedPath;
+                        }
+                        else
+                        {
+                            throw new Exception(Message.MSG_DIRECTORY_NOT_AUTORISED);
+                        }
                     }
                 }
             }

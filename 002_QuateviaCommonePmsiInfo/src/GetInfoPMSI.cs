@@ -165,7 +165,7 @@ namespace Quatevia.Common.ePmsiInfo
                         string[] infos;
                         //On teste si la reponse contient la chaîne OK en premiere ligne
                         sLine = objRepString.ReadLine();
-                        if ( (sLine.Trim().ToUpper()) == "OK" )
+                        if ( sLine != null && (sLine.Trim().ToUpper()) == "OK" )
                         {
                             int iLine = 1;
                             while ( (sLine = objRepString.ReadLine()) != null )
@@ -215,6 +215,8 @@ namespace Quatevia.Common.ePmsiInfo
                         if ( eW.Response is HttpWebResponse )
                         {
                             HttpWebResponse objResp = (HttpWebResponse) eW.Response;
+                            // closed before a retry and in the finally block
+                            objWebResponse = objResp;
 
                             if ( objResp.StatusCode == HttpStatusCode.ProxyAuthenticationRequired )
                             {

@@ -20,6 +20,10 @@ namespace Quatevia.Common.ePmsiInfo
         {
             get
             {
+                // Started on the first read when the parameterless constructor was used, so the
+                // parameters set in between are the ones sent.
+                if (thdSignatureDatimFlux.ThreadState == ThreadState.Unstarted)
+                    thdSignatureDatimFlux.Start();
                 while (thdSignatureDatimFlux != null && thdSignatureDatimFlux.IsAlive) { }
                 return signatureDatimFlux;
             }
@@ -40,7 +44,6 @@ namespace Quatevia.Common.ePmsiInfo
 
             thdSignatureDatimFlux = new Thread(new ThreadStart(RecupereSignatureDatimFlux));
             thdSignatureDatimFlux.Name = "recupSignatureDatim";
-            thdSignatureDatimFlux.Start();
         }
         public GetSgnDatim(ParamSgnDatim param)
         {
@@ -112,9 +115,9 @@ namespace Quatevia.Common.ePmsiInfo
 
                             oReader = new StreamReader(oReSt, Encoding.Default);
                             sChaineTmp = oReader.ReadLine();
-                            if (sChaineTmp.Trim().ToUpper() == "OK")
+                            if (sChaineTmp != null && sChaineTmp.Trim().ToUpper() == "OK")
                             {
-                                sChaineTmp = oReader.ReadLine().Trim();
+                                sChaineTmp = (oReader.ReadLine() ?? "").Trim();
                                 sReception = sChaineTmp.Split(';');
                                 if (sReception.Length > 1) sChaineTmp = sReception[1];
                             }
@@ -129,6 +132,8 @@ namespace Quatevia.Common.ePmsiInfo
                             if (ex.Response is HttpWebResponse)
                             {
                                 var resp = (HttpWebResponse)ex.Response;
+                                // closed before a retry and in the finally block
+                                oRes = resp;
                                 if (resp.StatusCode.Equals(HttpStatusCode.ProxyAuthenticationRequired))
                                 {
                                     if (this.LoginWindow().Equals(DialogResult.Cancel))

@@ -128,13 +128,14 @@ namespace Quatevia.Common.ePmsiInfo
         {
             string sVersion = "";
             TempFileCollection tempColFic = new TempFileCollection();
-            tempColFic.AddFile(tempColFic.BasePath + "_THESAUS.MD5", false);
-            StreamWriter objSw = new StreamWriter(tempColFic.BasePath + "_THESAUS.txt", false, Encoding.UTF8);
-            for ( int p = 0; p < saLstFic.Length; p++ )
+            tempColFic.AddFile(tempColFic.BasePath + "_THESAUS.txt", false);
+            using ( StreamWriter objSw = new StreamWriter(tempColFic.BasePath + "_THESAUS.txt", false, Encoding.UTF8) )
             {
-                objSw.WriteLine(EcrireFichier(saLstFic[p]));
+                for ( int p = 0; p < saLstFic.Length; p++ )
+                {
+                    objSw.WriteLine(EcrireFichier(saLstFic[p]));
+                }
             }
-            objSw.Close();
             sVersion = EcrireFichier(tempColFic.BasePath + "_THESAUS.txt");
             tempColFic.Delete();
             return sVersion;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -113,15 +114,21 @@ namespace PREFACE.Tests
             Robot.Print("PARAM|" + preface2008.Properties.Settings.Default.AffichParam + "|" + oRep.RepertoireTravail + "|" + oRep.RepertoireSauvegarde);
         }
 
-        /// <summary>First start: a refused folder, then (menu) a D:\ folder whose creation is declined.</summary>
+        /// <summary>First start: a refused folder, then (menu) a D:\ folder whose creation is declined, then (menu) the existing D:\travail.</summary>
         public static void Dossiers(string[] args)
         {
             Robot.Answer(Dossier(@"C:\travail"));
             Robot.Step(() =>
             {
                 Parametres();
-                Robot.Answer(Dossier(@"D:\travail"));
+                Robot.Answer(Dossier(@"D:\absent"));
                 Robot.Answer(f => f.Text == "Paramétrage" && Robot.PressButton(f, "No"));
+                Robot.Click("mniParamDir_Click");
+            });
+            Robot.Step(() =>
+            {
+                Parametres();
+                Robot.Answer(Dossier(@"D:\travail"));
                 Robot.Click("mniParamDir_Click");
             });
             Robot.Step(Parametres);
@@ -233,18 +240,20 @@ namespace PREFACE.Tests
         public void ParametrageDesDossiers_RefusesOtherDrives_SavesAnAcceptedOneAndIsNotAskedAgain()
         {
             var oInstall = new Install();
+            // D:\travail, relative to the program's folder, as Mono's Directory.Exists and File.Exists (literal name) and its file streams (D:/travail) see it,
+            // holding the working folder's marker file preface.ini
+            Process.Start("sh", "-c \"cd '" + oInstall.Dir + "' && mkdir -p D:/travail 'D:\\travail\\' && touch 'D:\\travail\\preface.ini'\"").WaitForExit();
             var lstLignes = oInstall.Run("PREFACE.Tests.AfterRunTests.Dossiers");
             var lstDialogs = Install.Dialogs(lstLignes);
-            string sTravail = Travail(oInstall);
-            // refused: the dialog stays open, nothing saved
+            string sTravail = Travail(oInstall), sAvant = "PARAM|True|" + sTravail + "|" + sTravail + "\\sauvegarde";
+            // refused, then creation of D:\absent declined: the dialog stays open, nothing saved
             Assert.Contains("Paramétrage|Répertoire non autorisé, Veuillez vérifier ce paramétrage.", lstDialogs);
-            Assert.Equal("OUVERT|True", lstLignes.First(l => l.StartsWith("OUVERT|")));
-            Assert.Equal("PARAM|True|" + sTravail + "|" + sTravail + "\\sauvegarde", lstLignes.First(l => l.StartsWith("PARAM|")));
-            // accepted (creation of D:\travail declined): the backup folder is saved, the dialog closes, not shown at the next start
             Assert.Contains("Paramétrage|Répertoire inexistant, Voulez vous le créer ?", lstDialogs);
+            Assert.Equal(new[] { "OUVERT|True", "OUVERT|True", "OUVERT|False" }, lstLignes.Where(l => l.StartsWith("OUVERT|")));
+            // accepted (D:\travail holds preface.ini: taken as it is): both folders saved, the dialog closes, not shown at the next start
+            Assert.Equal(2, lstDialogs.Count(d => d.StartsWith("Paramétrage|") && d.Contains("Enregistrement correcte")));
             Assert.Contains(lstDialogs, d => d.StartsWith("Paramétrage|") && d.Contains("Enregistrement correcte") && d.Contains("Répertoires de sauvegardes mis à jour"));
-            Assert.Equal("OUVERT|False", lstLignes.Last(l => l.StartsWith("OUVERT|")));
-            Assert.Equal("PARAM|False|" + sTravail + "|" + sTravail + "\\sauvegarde\\", lstLignes.Last(l => l.StartsWith("PARAM|")));
+            Assert.Equal(new[] { sAvant, sAvant, "PARAM|False|D:\\travail\\|" + sTravail + "\\sauvegarde\\" }, lstLignes.Where(l => l.StartsWith("PARAM|")));
             Assert.DoesNotContain(Install.Dialogs(oInstall.Run("PREFACE.Tests.AfterRunTests.Rien")), d => d.StartsWith("Paramétrage des dossiers|"));
         }
     }

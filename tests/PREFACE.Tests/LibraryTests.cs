@@ -45,7 +45,8 @@ namespace PREFACE.Tests
             Robot.Step(() =>
             {
                 Func<int, GetInfoPMSI> Info = p => new GetInfoPMSI(new ParamInfoPMSI { Finess = "990000018", Annee = 2026, Periode = p, ChampDuPMSI = EnumParamEpmsi.ChampPMSI.mco, StatutEtablissement = EnumParamEpmsi.StatutEtab.dgf, TypeFichier = EnumParamEpmsi.TypeFichier.ver });
-                Func<string, GetSgnDatim> Datim = p => new GetSgnDatim(new ParamSgnDatim { Finess = "990000018", Annee = "2026", Periode = p, ChampDuPMSI = "mco", StatutEtablissement = "dgf", TypeFichier = "ver" });
+                Func<string, ParamSgnDatim> PDatim = p => new ParamSgnDatim { Finess = "990000018", Annee = "2026", Periode = p, ChampDuPMSI = "mco", StatutEtablissement = "dgf", TypeFichier = "ver" };
+                Func<string, GetSgnDatim> Datim = p => new GetSgnDatim(PDatim(p));
                 Robot.Print("CONNEXION|" + Info(1).TesterConnexionPMSI());
                 var oServeur = Process.Start(new ProcessStartInfo("mono", "\"" + args[1] + "\" \"" + args[2] + "\" " + args[3]) { UseShellExecute = false, RedirectStandardOutput = true });
                 // a query that fails shows its message box from its own thread while this one waits for it: end the program
@@ -59,6 +60,11 @@ namespace PREFACE.Tests
                     GetInfoPMSI oAucune = Info(2);
                     Robot.Print("AUCUNE|" + oAucune.SignatureArchive + "|" + (oAucune.InfosPMSI == null));
                     Robot.Print("DATIM|" + Datim("1").SignatureDatim + "|" + Datim("2").SignatureDatim);
+                    // parameterless constructor, parameters set a moment later
+                    var oDatim = new GetSgnDatim();
+                    System.Threading.Thread.Sleep(500);
+                    oDatim.ParametresSignature = PDatim("1");
+                    Robot.Print("DATIMPARAM|" + oDatim.SignatureDatim);
                     Robot.Print("CONNEXION|" + Info(1).TesterConnexionPMSI());
                 }
                 finally
@@ -208,6 +214,7 @@ namespace PREFACE.Tests
             Assert.Matches("^" + sSignArchive + "\\|NOM_ARCHIVE=" + sNom + "\\|SIGN_ARCHIVE=" + sSignArchive + "\\|SIGN_CNAM=[0-9A-V]{32}$", Valeur(lstLignes, "INFO"));
             Assert.Equal("pas de fichier signature|True", Valeur(lstLignes, "AUCUNE"));
             Assert.Equal(sSignArchive + "|Signature indiponible sur le serveur du cnAm", Valeur(lstLignes, "DATIM"));
+            Assert.Equal(sSignArchive, Valeur(lstLignes, "DATIMPARAM"));
         }
     }
 }

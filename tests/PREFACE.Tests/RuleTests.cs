@@ -60,7 +60,7 @@ namespace PREFACE.Tests
             Assert.Equal(sAttendu, oCalcul.Invoke(null, new object[] { sDatEnt, sDatNais }));
         }
 
-        // CodePost2CodeGeo on a copy of the shipped table, as the program reads it (OConfig.sDirTab copies it; CodeGeo opens it read-write).
+        // CodePost2CodeGeo on a copy of the shipped table, as the program reads it (OConfig.sDirTab copies it; CodeGeo opens it read-only).
         // Table entries: 01000 01090 13001 13008 20000 20200 2A000 33000 38160 59000 69003 75001 75015 97100 97400 98800.
         [Theory]
         [InlineData("75001", "75001")]
@@ -93,6 +93,19 @@ namespace PREFACE.Tests
             {
                 oCodeGeo.LibFlux();
             }
+        }
+
+        [Fact]
+        public void CodeGeo_ASecondInstanceClosesTheTableOfTheFirst()
+        {
+            string sTable = Path.Combine(sTmp, "codegeog.tab");
+            File.Copy(Install.BuildDir + "/tables/codegeog.tab", sTable);
+            new Quatevia.PIVOINE.SERVICE.CodeGeo().CodePost2CodeGeo("75001", sTable);
+            var oSecond = new Quatevia.PIVOINE.SERVICE.CodeGeo();
+            Assert.Equal("75001", oSecond.CodePost2CodeGeo("75001", sTable));
+            oSecond.LibFlux();
+            // no handle is left open on the table
+            File.Open(sTable, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [Fact]
@@ -130,6 +143,26 @@ namespace PREFACE.Tests
             Assert.Empty(oHisto);
             // first start: no LAMDA folder yet
             Assert.Equal(sAucun, oHisto.RenvoieDernierLamda(sTmp + @"\SANS\sauvegarde", "990000018", "2026", "1").sLibelle);
+        }
+
+        // backup names carry the day, month and year of the run (read back by OHistorique), whatever the machine's culture
+        [Theory]
+        [InlineData("en-US")]   // month first
+        [InlineData("de-DE")]   // dots
+        public void OSauvegarde_NamesTheBackupByDayMonthYear(string sCulture)
+        {
+            var oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(sCulture);
+            try
+            {
+                var oSauv = new sauvegarde.OSauvegarde();
+                oSauv.MajParam("990000018.2026.1");
+                Assert.Matches(@"^\\990000018\.2026\.1\." + DateTime.Now.ToString("ddMMyyyy") + @"\d{6}\.in\.zip$", Robot.Field<string>(oSauv, "sNomSauvIn"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = oCulture;
+            }
         }
 
         // the message names each step that failed, outermost first
@@ -248,6 +281,14 @@ namespace PREFACE.Tests
             // an empty or null parameter keeps the previous name; parts after the period are left out
             Assert.Equal(new[] { "990000018.2026.1", "990000018.2026.1", "990000018.2026.1", "990000109.2027.12" }.Select(s => "EXP|" + sDirExp + @"\" + s + ".rsfa.zip"),
                          lstLines.Where(l => l.StartsWith("EXP|")));
+
+            // a periode setting other than 1, 3 or 6 gives monthly periods, labels and numbers alike
+            var oAutre = new Install();
+            string sConfig = Path.Combine(oAutre.Dir, "PREFACE.Tests.exe.config");
+            File.WriteAllText(sConfig, File.ReadAllText(sConfig).Replace("key=\"periode\" value=\"1\"", "key=\"periode\" value=\"2\""));
+            lstLines = oAutre.Run("PREFACE.Tests.RuleTests.Periodes");
+            Assert.Equal("du 1er janvier au 31 mars (M3)", Val("LIB2026").Split(';')[2]);
+            Assert.Equal("3|du 1er janvier au 31 mars (M3)", Val("PER2"));
         }
     }
 }

@@ -36,6 +36,7 @@ namespace PREFACE.Tests
         {
             Robot.Step(() => { Ctl<ComboBox>("cbAnnee").Text = "2026"; Ctl<ComboBox>("cbPeriode").SelectedIndex = 0; Choisit(args[0]); Etat("CONNU"); });
             Robot.Step(() => { Ctl<ComboBox>("cbAnnee").Text = "2027"; Ctl<ComboBox>("cbPeriode").SelectedIndex = 2; Etat("M3"); });
+            Robot.Step(() => { Ctl<ComboBox>("cbAnnee").Text = "2024"; Etat("A2024"); });
             Robot.Step(() => { Ctl<ComboBox>("cbPeriode").SelectedIndex = 12; Etat("TEST"); });
             Robot.Step(() => { Choisit(args[1]); Robot.Click("btClear1_Click"); Robot.Print("CHEMIN|" + Ctl<TextBox>("ztPathRsf").Text); });
             Robot.Step(() => { Choisit(args[2]); Etat("INCONNU"); });
@@ -99,6 +100,8 @@ namespace PREFACE.Tests
             string[] tM3 = Etat("M3");
             Assert.EndsWith("[990000018]  [du 1er janvier au 31 mars (M3)]  [2027]", tM3[1]);
             Assert.Subset(new HashSet<string>(Ini("M3")), new HashSet<string> { "Annee=2027", "Periode=3", "PeriodeLib=du 1er janvier au 31 mars (M3)" });
+            // another year: the establishments authorised that year (2024 also has the annex)
+            Assert.Equal(tConnu[2] + ";990000505 : CENTRE HOSPITALIER DE DEMONSTRATION ANNEXE", Etat("A2024")[2]);
             Assert.Subset(new HashSet<string>(Ini("TEST")), new HashSet<string> { "Periode=0", "PeriodeLib=Période de test (M0)" });
             // missing file, then Clear
             var lstDialogs = Install.Dialogs(lstLines).Where(d => !d.StartsWith("Paramétrage") && !d.StartsWith("Nom du fichier")).ToList();
@@ -183,12 +186,14 @@ namespace PREFACE.Tests
                 p1[1],                                                       // 16 B003
             };
             var lstFaux = p1.Select(l => l.StartsWith("A") ? l + " " : l).ToList();
-            var lstLines = oInstall.Run("PREFACE.Tests.RunTests.Lance",
-                RsfAce.Write(Path.Combine(oInstall.Home, "codes.rsf"), lstCodes), RsfAce.Write(Path.Combine(oInstall.Home, "faux.rsf"), lstFaux));
+            var lstLines = oInstall.Run("PREFACE.Tests.RunTests.Lance", RsfAce.Write(Path.Combine(oInstall.Home, "codes.rsf"), lstCodes),
+                RsfAce.Write(Path.Combine(oInstall.Home, "faux.rsf"), lstFaux), RsfAce.Write(Path.Combine(oInstall.Home, "entete.rsf"), new[] { RsfAce.Header() }.Concat(lstFaux)));
 
             var lstDialogs = Install.Dialogs(lstLines).Where(d => d.StartsWith("Traitement erroné|")).ToList();
             Assert.Contains("(erreurs B004/B005)", lstDialogs[0]);
             Assert.Contains("Tous les enregistrements de votre fichier de facture sont incorrects", lstDialogs[1]);
+            // the same records after a header line
+            Assert.Contains("Tous les enregistrements de votre fichier de facture sont incorrects", lstDialogs[2]);
 
             var lstLogs = Logs(lstLines);
             int iFin = lstLogs.IndexOf("[N°LIGNE];[CODE ERREUR];[TYPE RSF-ACE];[INFORMATIONS]", 1);
@@ -196,13 +201,13 @@ namespace PREFACE.Tests
                     "10;B001;RSF-ACE A", "11;B003;RSF-ACE B", "12;B004;RSF-ACE A", "13;B003;RSF-ACE C", "14;B006;RSF-ACE A", "15;B005;RSF-ACE A", "16;B003;RSF-ACE B" },
                 lstLogs.Take(iFin).Where(l => l != "" && char.IsDigit(l[0])).Select(l => string.Join(";", l.Split(';').Take(3))));
             Assert.Contains("7;B006;RSF-ACE M; Caractère illicite trouvé : *, Position : 120", lstLogs);
-            foreach (string s in new[] { "LUS           :16", "EXPLOITABLES  :9", "EN ERREUR     :7", "B001 - Longueur incorrecte]                        :3",
+            foreach (string s in new[] { "LUS           :16", "EXPLOITABLES  :3", "EN ERREUR     :13", "B001 - Longueur incorrecte]                        :3",
                 "B002 - Type inconnu]                               :1", "B003 - RSF-ACE A en erreur]                        :3", "B004 - Erreur FINESS]                              :2",
                 "B005 - FINESS géographique incohérent]             :2", "B006 - Caractère illicite]                         :2" })
                 Assert.Single(lstLogs.Take(iFin), l => l.EndsWith(s));
             // the all-wrong file: its A records too long, its other records follow a wrong A
             Assert.Equal(new[] { "1;B001", "2;B003", "3;B003", "4;B003", "5;B003" },
-                lstLogs.Skip(iFin).Where(l => l != "" && char.IsDigit(l[0])).Select(l => string.Join(";", l.Split(';').Take(2))));
+                lstLogs.Skip(iFin).Take(lstLogs.IndexOf(lstLogs[iFin], iFin + 1) - iFin).Where(l => l != "" && char.IsDigit(l[0])).Select(l => string.Join(";", l.Split(';').Take(2))));
         }
 
         [Fact]

@@ -85,7 +85,7 @@ namespace Reports
             }
             catch (System.Exception exception)
             {
-                throw new System.Exception(DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23310) + System.Environment.NewLine + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23348), exception.InnerException);
+                throw new System.Exception(DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23310) + System.Environment.NewLine + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23348), exception);
             }
             finally
             {
@@ -109,12 +109,13 @@ namespace Reports
             string text = string.Empty;
             if (System.IO.File.Exists(e))
             {
-                System.IO.StreamReader streamReader = new System.IO.StreamReader(e, System.Text.Encoding.Default);
-                while ((text = streamReader.ReadLine()) != null)
+                using (System.IO.StreamReader streamReader = new System.IO.StreamReader(e, System.Text.Encoding.Default))
                 {
-                    o.WriteLine(text);
+                    while ((text = streamReader.ReadLine()) != null)
+                    {
+                        o.WriteLine(text);
+                    }
                 }
-                streamReader.Close();
             }
         }
         public void ClearNames()

@@ -77,7 +77,7 @@ namespace configuration
             {
                 // Any failure surfaces as the application's OException, carrying a loading message
                 // followed by the caught exception's message.
-                throw new commun.OException("Erreur lors du chargement des paramètres " + Environment.NewLine + ex.Message, ex.InnerException);
+                throw new commun.OException("Erreur lors du chargement des paramètres " + Environment.NewLine + ex.Message, ex);
             }
         }
 
@@ -102,7 +102,7 @@ namespace configuration
             }
             catch (System.Exception ex)
             {
-                throw new commun.OException("Erreur lors de la validation de la borne geographique pour la tarification DMI " + Environment.NewLine + ex.Message, ex.InnerException);
+                throw new commun.OException("Erreur lors de la validation de la borne geographique pour la tarification DMI " + Environment.NewLine + ex.Message, ex);
             }
         }
         /// <summary>
@@ -320,12 +320,12 @@ namespace configuration
                 }
             }
 
-            // A dot is refused when the box is empty or already holds a dot after its first
-            // character: with "1.5", IndexOf gives 1, so a second dot is dropped. The test looks
-            // at the whole text, not at the caret position.
+            // A dot is refused when the box is empty or already holds a dot, wherever it stands:
+            // with "1.5" or ".5", a second dot is dropped. The test looks at the whole text, not
+            // at the caret position.
             if (e.KeyChar == '.')
             {
-                if (this.Text.IndexOf(".") > 0 || this.Text == "")
+                if (this.Text.IndexOf(".") >= 0 || this.Text == "")
                 {
                     e.Handled = true;
                 }

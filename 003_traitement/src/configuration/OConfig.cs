@@ -78,7 +78,7 @@ namespace configuration
                 if(Quatevia.Commun.ParametrageRepertoire.ParamRepertoire.VerifAuthorisationRep(value))
                 {
                     DirApp = value;
-                    ParamRepertoire.SaveParamRepertoire(DirApp, DirSauv, null);
+                    ParamRepertoire.SaveParamRepertoire(DirApp, sDirSauv, null);
                 }
                 else
                     throw new commun.OException("Dossier non valide, vous n'avez pas les droits d'écriture sur ce dossier");
@@ -122,7 +122,7 @@ namespace configuration
             {
                 if(ParamRepertoire.VerifAuthorisationRep(value))
                 {
-                    ParamRepertoire.CopierVersRepertoire(DirSauv, value);
+                    ParamRepertoire.CopierVersRepertoire(sDirSauv, value);
                     DirSauv = value;
                     ParamRepertoire.SaveParamRepertoire(DirApp, DirSauv, null); 
                 }
@@ -385,7 +385,9 @@ namespace configuration
                     foreach (string filename in ListeFichier.ToArray())
                     {
                         FileInfo info = new FileInfo(filename);
-                        File.Copy(info.FullName, DirTmpBd + "\\" + info.Name, true);
+                        // the installed copy is taken only once: the working database keeps the user's data
+                        if (!File.Exists(DirTmpBd + "\\" + info.Name))
+                            File.Copy(info.FullName, DirTmpBd + "\\" + info.Name);
                     }
                     
                     return DirTmpBd;
@@ -420,7 +422,7 @@ namespace configuration
                 else if (!Directory.Exists(DirLogCopy))
                 {
                     Directory.CreateDirectory(DirLogCopy);
-                    ParamRepertoire.CopierVersRepertoire(DirLog, DirLogCopy);
+                    ParamRepertoire.CopierVersRepertoire(sDirLog, DirLogCopy);
                 }
                 
                 

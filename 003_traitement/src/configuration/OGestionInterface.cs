@@ -115,12 +115,15 @@ namespace configuration
 		{
 			string sPeriode = OPeriode.Text;
 			int iValeur;
+			string sPer = RecupPer();
+			if(sPer != "6" && sPer != "3" && sPer != "1" )		// comme CreaPeriode : prise en compte du mois
+				sPer = "1";
 			if(sPeriode.Trim() != string.Empty && OPeriode.Items.Contains(sPeriode))
 			{
-				iValeur = (OPeriode.Items.IndexOf(sPeriode) + 1) * Convert.ToInt32(RecupPer());
+				iValeur = (OPeriode.Items.IndexOf(sPeriode) + 1) * Convert.ToInt32(sPer);
 			}
 			else
-				iValeur = (OPeriode.SelectedIndex + 1) * Convert.ToInt32(RecupPer());
+				iValeur = (OPeriode.SelectedIndex + 1) * Convert.ToInt32(sPer);
 			
 			if(iValeur < 0)
 				iValeur = 1;

@@ -516,10 +516,12 @@ namespace preface2008
             String ligne = FicRsf.ReadLine();
             try
             {
-                while (ligne.Trim().Length <= 104)
+                while (ligne != null && ligne.Trim().Length <= 104)
                 {
                     ligne = FicRsf.ReadLine();
                 }
+                if (ligne == null)
+                    throw new commun.OException("Le fichier indiqué ne contient aucun enregistrement RSF-ACE. Veuillez le modifier.");
                 sFiness = ligne.Substring(commun.facture.OFmtRSF_A2008.POS_FINESS, commun.facture.OFmtRSF_A2008.LG_FINESS);
                 Quatevia.ControlFiness.CtrlFinessSrv OCtrlFiness = new Quatevia.ControlFiness.CtrlFinessSrv(this.OConfCurr.sDirRef + @"\finess.ref");
                 String sAnneeRef = "2017";
@@ -613,6 +615,7 @@ namespace preface2008
             this.cbLstFinessAutor.Items.Clear();
             if (lstFINESSOK != null)
             {
+                lstFINESSOK = new Quatevia.ControlFiness.CtrlFinessSrv(OConfCurr.sDirRef + @"\finess.ref").RechListFinessParCol(Quatevia.ControlFiness.NomColonne.NoFinessEtablissement, sFiness).Where(el => el.Mco_Ace == "O" && el.Annee == (SiModeLamda ? "2017" : sAnnee)).ToList();
                 lstFINESSOK.GroupBy(h => h.NoFinessEta).Select(x => x.FirstOrDefault()).ToList().ForEach(j => this.cbLstFinessAutor.Items.Add(j.NoFinessEta + " : " + j.RaiSocEt));
             }
             if (this.cbLstFinessAutor.Items.Count > 0)
@@ -940,8 +943,9 @@ namespace preface2008
                 proc.WaitForExit();
                 proc.Close();
             }
-            catch
+            catch (System.Exception excep)
             {
+                MessageBox.Show(excep.Message, "Avertissement", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             OHistoCurr = RecupDerniereArchive();
             lHistoriqueLAMDA.Text =OHistoCurr.sLibelle;

@@ -115,9 +115,9 @@ namespace sauvegarde
         {
             this.sNomSauvIn = null;
             this.sNomSauvOut = null;
-            // The signature path depends on the configuration, so the file is deleted only when a
-            // configuration is set.
-            if (this.OConfCurr != null)
+            // The signature path depends on the configuration and on MajParam's name, so the file
+            // is deleted only when both are set.
+            if (this.OConfCurr != null && !string.IsNullOrEmpty(this._FicSIGDATIM))
             {
                 File.Delete(this.sFicSIGDATIM);
             }

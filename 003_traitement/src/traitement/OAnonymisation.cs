@@ -234,8 +234,8 @@ namespace traitement
             //recupère le fichier utilisateur
             System.IO.StreamReader MyFileExtract = new System.IO.StreamReader(sFicUtil, Encoding.Default);
 
-            //la variable FicAnoTemp = c'est le fichier anohosp.int.txt
-            System.IO.StreamWriter MyFileEntAno = new System.IO.StreamWriter(sFicAnoTemp, false, Encoding.Default);
+            //la variable FicAnoTemp = c'est le fichier anohosp.int.txt (ouvert dans le try)
+            System.IO.StreamWriter MyFileEntAno = null;
 
             //chaine de caractères pour lire les enrgt du fichier par defaut
             string enrgt = string.Empty;
@@ -263,6 +263,7 @@ namespace traitement
 
             try
             {
+                MyFileEntAno = new System.IO.StreamWriter(sFicAnoTemp, false, Encoding.Default);
                 m.Init();
 
                 //première ligne
@@ -330,7 +331,8 @@ namespace traitement
             finally
             {
                 // fermeture de anohosp.int.txt
-                MyFileEntAno.Close();
+                if (MyFileEntAno != null)
+                    MyFileEntAno.Close();
 
                 //fermer le fichier utilisateur
                 MyFileExtract.Close();
@@ -460,18 +462,12 @@ namespace traitement
             //Lecture du fichier standard
             System.IO.StreamReader MyFileExtract = new System.IO.StreamReader(sFicUtil, Encoding.Default);
 
-            //Lecture du fichier d'IPP anonymisé
-            //ouverture du fichier anohosp.int.txt en lecture
-            System.IO.StreamReader MyFileEntAno = new System.IO.StreamReader(sFicAnoTemp, Encoding.Default);
-
-            //fichier des délais
-            System.IO.StreamReader MyFileDelai = new System.IO.StreamReader(sFicDelai, Encoding.Default);
-
-            //permet d'écrire dans le fichier définitif
-            System.IO.StreamWriter MyFileEntAnoSortant = new System.IO.StreamWriter(sDirSauvOut + sFicAnoDef, false, Encoding.Default);
-
-            //fichier des numéros anonymisés
-            System.IO.StreamWriter MyFileEntRAFAELA = new System.IO.StreamWriter(sDirSauvOut + sFicAno, false, Encoding.Default);
+            //Lecture du fichier d'IPP anonymisé, fichier des délais, fichier définitif et
+            //fichier des numéros anonymisés : ouverts dans le try
+            System.IO.StreamReader MyFileEntAno = null;
+            System.IO.StreamReader MyFileDelai = null;
+            System.IO.StreamWriter MyFileEntAnoSortant = null;
+            System.IO.StreamWriter MyFileEntRAFAELA = null;
 
             //declaration de l'objet ORafaella
             OFmt_RAFAELA ORafaella = new OFmt_RAFAELA();
@@ -485,6 +481,12 @@ namespace traitement
 
             try
             {
+                //ouverture du fichier anohosp.int.txt en lecture
+                MyFileEntAno = new System.IO.StreamReader(sFicAnoTemp, Encoding.Default);
+                MyFileDelai = new System.IO.StreamReader(sFicDelai, Encoding.Default);
+                MyFileEntAnoSortant = new System.IO.StreamWriter(sDirSauvOut + sFicAnoDef, false, Encoding.Default);
+                MyFileEntRAFAELA = new System.IO.StreamWriter(sDirSauvOut + sFicAno, false, Encoding.Default);
+
                 while ((sEntreeExtract = MyFileExtract.ReadLine()) != null)
                 {
                     //la première car de la ligne est ignorée
@@ -537,19 +539,19 @@ namespace traitement
             finally
             {
                 //fichier définitif
-                MyFileEntAnoSortant.Close();
+                if (MyFileEntAnoSortant != null) MyFileEntAnoSortant.Close();
 
                 //fichier utilisateur
                 MyFileExtract.Close();
 
                 //fichier temporaire anohosp.int.txt
-                MyFileEntAno.Close();
+                if (MyFileEntAno != null) MyFileEntAno.Close();
 
                 //fichier des numéros anonymisés
-                MyFileEntRAFAELA.Close();
+                if (MyFileEntRAFAELA != null) MyFileEntRAFAELA.Close();
 
                 //fichier des délais
-                MyFileDelai.Close();
+                if (MyFileDelai != null) MyFileDelai.Close();
 
                 CodeGeoLocal.LibFlux();
 

@@ -39,9 +39,9 @@ namespace traitement
             }
             catch (Exception exception)
             {
-                // The wrapper replaces the original message and passes on only its inner
-                // exception.
-                throw new Exception("ControlerRSF_ACE " + Environment.NewLine + "GestionLog", exception.InnerException);
+                // The wrapper adds the original message and keeps the original exception as its
+                // inner exception.
+                throw new Exception("ControlerRSF_ACE " + Environment.NewLine + "GestionLog" + Environment.NewLine + exception.Message, exception);
             }
             finally
             {

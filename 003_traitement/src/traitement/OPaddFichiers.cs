@@ -81,9 +81,9 @@ namespace traitement
             }
             catch (Exception e)
             {
-                // Only the caught exception's InnerException is carried on, under the name of this
+                // The caught exception is carried on, with its message, under the name of this
                 // method.
-                throw new Exception("Padd_2012", e.InnerException);
+                throw new Exception("Padd_2012" + Environment.NewLine + e.Message, e);
             }
         }
 
@@ -160,7 +160,7 @@ namespace traitement
 
             catch (Exception e)
             {
-                throw new Exception("Padd_2017", e.InnerException);
+                throw new Exception("Padd_2017" + Environment.NewLine + e.Message, e);
             }
         }
 

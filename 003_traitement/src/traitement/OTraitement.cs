@@ -478,7 +478,9 @@ namespace traitement
         {
             //Ouverture du fichier de log
             StreamReader sLogReader = new StreamReader(sLogVoulu, System.Text.Encoding.Default);
-            StreamWriter sLogWriter = new StreamWriter(sLogVoulu + ".def.txt", false, System.Text.Encoding.Default);
+            StreamWriter sLogWriter;
+            try { sLogWriter = new StreamWriter(sLogVoulu + ".def.txt", false, System.Text.Encoding.Default); }
+            catch { sLogReader.Close(); throw; }
             string sReadLigne = String.Empty;
 
             try
@@ -518,7 +520,9 @@ namespace traitement
             {
                 sLogWriter.Close();
                 sLogReader.Close();
-                File.Delete(sLogVoulu + ".def.txt");
+                // le rapport n'est gardé que dans la copie si l'original est déjà supprimé
+                if (File.Exists(sLogVoulu))
+                    File.Delete(sLogVoulu + ".def.txt");
             }
         }
 

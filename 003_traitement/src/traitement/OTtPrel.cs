@@ -182,10 +182,8 @@ namespace traitement
             sw.Start();
             ORSFType2017 OEnrgt = new ORSFType2017();
             System.IO.File.Delete(FicTmpRsfAceSortie);
-            System.IO.StreamReader sr = new System.IO.StreamReader(FicTmpRsfAceEntree, Encoding.Default);
-            System.IO.StreamWriter sw_cr = new System.IO.StreamWriter(FicTmpRsfAceSortie, false, Encoding.Default);
-            System.IO.StreamWriter sw_log = new System.IO.StreamWriter(sDir + "\\log" + sFicLog, false, Encoding.Default);
-            System.IO.StreamWriter sw_err = new System.IO.StreamWriter(sDir + "\\log" + sFicErr, false, Encoding.Default);
+            System.IO.StreamReader sr = null;
+            System.IO.StreamWriter sw_cr = null, sw_log = null, sw_err = null;
             string sNumRsfAce = string.Empty;
             int cptLigLue = 0;
             int cptLignesInconnues = 0;
@@ -194,11 +192,16 @@ namespace traitement
             int cptLignesFIness = 0;
             int cptLignesFIness_geo = 0;
             int iNbLgIlli = 0;
+            int cptLignesEcrites = 0;
             bool zLigTmpEGErr = false;
             System.Text.StringBuilder strb = new System.Text.StringBuilder(255);
             string sListFinessAutorises = string.Empty;
             try
             {
+                sr = new System.IO.StreamReader(FicTmpRsfAceEntree, Encoding.Default);
+                sw_cr = new System.IO.StreamWriter(FicTmpRsfAceSortie, false, Encoding.Default);
+                sw_log = new System.IO.StreamWriter(sDir + "\\log" + sFicLog, false, Encoding.Default);
+                sw_err = new System.IO.StreamWriter(sDir + "\\log" + sFicErr, false, Encoding.Default);
                 foreach (CtrlFiness f in OlstFiness)
                 {
                     sListFinessAutorises += f.NoFinessEta + " |";
@@ -258,6 +261,7 @@ namespace traitement
                                     sLig = RecodSex(sLig);
                                     // Ecriture de la ligne dans le fichier temporaire RSF-ACE
                                     sw_cr.WriteLine(sLig);
+                                    cptLignesEcrites++;
                                     zLigTmpEGErr = true;
                                 }
                             }
@@ -302,6 +306,7 @@ namespace traitement
                                 }
                                 // Ecriture de la ligne dans le fichier temporaire RSF-ACE
                                 sw_cr.WriteLine(sLig);
+                                cptLignesEcrites++;
                             }
                         }
                         else
@@ -312,9 +317,9 @@ namespace traitement
                     }
                 }
                 sw_log.WriteLine("NB ENREGISTREMENTS LUS           :{0}", cptLigLue.ToString("########0"));
-                sw_log.WriteLine("NB ENREGISTREMENTS EXPLOITABLES  :{0}", (cptLigLue - (cptLignesInconnues) - (cptLigneErrEG) - (cptLigneNonExploitRSf)).ToString("########0"));
+                sw_log.WriteLine("NB ENREGISTREMENTS EXPLOITABLES  :{0}", (cptLigLue - (cptLignesInconnues) - (cptLigneErrEG) - (cptLigneNonExploitRSf) - (cptLignesFIness) - (cptLignesFIness_geo) - (iNbLgIlli)).ToString("########0"));
                 sw_log.WriteLine();
-                sw_log.WriteLine("NB ENREGISTREMENTS EN ERREUR     :{0}", ((cptLignesInconnues) + (cptLigneErrEG) + (cptLigneNonExploitRSf)).ToString("########0"));
+                sw_log.WriteLine("NB ENREGISTREMENTS EN ERREUR     :{0}", ((cptLignesInconnues) + (cptLigneErrEG) + (cptLigneNonExploitRSf) + (cptLignesFIness) + (cptLignesFIness_geo) + (iNbLgIlli)).ToString("########0"));
                 sw_log.WriteLine("DONT : ");
                 sw_log.WriteLine("   - [B001 - Longueur incorrecte]                        :{0}", (cptLignesInconnues).ToString("########0"));
                 sw_log.WriteLine("   - [B002 - Type inconnu]                               :{0}", (cptLigneErrEG).ToString("########0"));
@@ -322,7 +327,8 @@ namespace traitement
                 sw_log.WriteLine("   - [B004 - Erreur FINESS]                              :{0}", (cptLignesFIness).ToString("########0"));
                 sw_log.WriteLine("   - [B005 - FINESS géographique incohérent]             :{0}", (cptLignesFIness_geo).ToString("########0"));
                 sw_log.WriteLine("   - [B006 - Caractère illicite]                         :{0}", (iNbLgIlli).ToString("########0"));
-                if ((cptLignesInconnues) + (cptLigneErrEG) + (cptLigneNonExploitRSf) + (cptLignesFIness) + (cptLignesFIness_geo) == cptLigLue)
+                // aucun enregistrement écrit dans le fichier temporaire : rien d'exploitable
+                if (cptLignesEcrites == 0)
                 { bTtOk = false; }
                 else
                 {
@@ -347,10 +353,10 @@ namespace traitement
             }
             finally
             {
-                sw_cr.Close();
-                sr.Close();
-                sw_log.Close();
-                sw_err.Close();
+                if (sw_cr != null) sw_cr.Close();
+                if (sr != null) sr.Close();
+                if (sw_log != null) sw_log.Close();
+                if (sw_err != null) sw_err.Close();
             }
         }
 
@@ -713,7 +719,7 @@ namespace traitement
             }
             catch (Exception e)
             {
-                throw new Exception("Recodage de la variable sexe" + Environment.NewLine, e.InnerException);
+                throw new Exception("Recodage de la variable sexe" + Environment.NewLine + e.Message, e);
             }
             finally
             {
@@ -731,7 +737,8 @@ namespace traitement
             FicLog = null;
             FicGen = null;
             FicUtil = null;
-            dicNumSeqNumEntree.Clear();
+            if (dicNumSeqNumEntree != null)
+                dicNumSeqNumEntree.Clear();
             dicNumSeqNumEntree = null;
         }
         #endregion

@@ -152,9 +152,9 @@ namespace traitement
             }
 
             //Capturer les erreurs
-            catch
+            catch (Exception Err)
             {
-                return;
+                throw new OException("Problème dans la création du fichier de synthèse des erreurs" + Environment.NewLine + Err.Message, Err);
             }
 
             finally
@@ -185,9 +185,9 @@ namespace traitement
             }
 
             //Capturer les erreurs
-            catch
+            catch (Exception Err)
             {
-                return;
+                throw new OException("Problème dans la création du fichier détaillé des erreurs" + Environment.NewLine + Err.Message, Err);
             }
 
             finally

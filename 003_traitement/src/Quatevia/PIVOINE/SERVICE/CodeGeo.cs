@@ -21,6 +21,9 @@ namespace Quatevia.PIVOINE.SERVICE
         /// </summary>
         public CodeGeo()
         {
+            // le flux ouvert par une instance précédente est fermé avant d'être oublié
+            if (fs != null)
+                fs.Close();
             fs = null;
             br = null;
         }
@@ -175,7 +178,7 @@ namespace Quatevia.PIVOINE.SERVICE
                 {
                     // créer le flux
                     if (fs == null)
-                        fs = new FileStream(TabBin, FileMode.Open);
+                        fs = new FileStream(TabBin, FileMode.Open, FileAccess.Read);
 
                     // lecture du flux
                     if (br == null)
