@@ -215,8 +215,6 @@ namespace Quatevia.Common.ePmsiInfo
                         if ( eW.Response is HttpWebResponse )
                         {
                             HttpWebResponse objResp = (HttpWebResponse) eW.Response;
-                            // closed before a retry and in the finally block
-                            objWebResponse = objResp;
 
                             if ( objResp.StatusCode == HttpStatusCode.ProxyAuthenticationRequired )
                             {

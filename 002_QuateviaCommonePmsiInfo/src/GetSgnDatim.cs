@@ -132,8 +132,6 @@ namespace Quatevia.Common.ePmsiInfo
                             if (ex.Response is HttpWebResponse)
                             {
                                 var resp = (HttpWebResponse)ex.Response;
-                                // closed before a retry and in the finally block
-                                oRes = resp;
                                 if (resp.StatusCode.Equals(HttpStatusCode.ProxyAuthenticationRequired))
                                 {
                                     if (this.LoginWindow().Equals(DialogResult.Cancel))

@@ -60,7 +60,7 @@ namespace PREFACE.Tests
             Assert.Equal(sAttendu, oCalcul.Invoke(null, new object[] { sDatEnt, sDatNais }));
         }
 
-        // CodePost2CodeGeo on a copy of the shipped table, as the program reads it (OConfig.sDirTab copies it; CodeGeo opens it read-only).
+        // CodePost2CodeGeo on a copy of the shipped table, as the program reads it (OConfig.sDirTab copies it; CodeGeo opens it read-write).
         // Table entries: 01000 01090 13001 13008 20000 20200 2A000 33000 38160 59000 69003 75001 75015 97100 97400 98800.
         [Theory]
         [InlineData("75001", "75001")]

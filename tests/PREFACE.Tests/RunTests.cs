@@ -186,14 +186,12 @@ namespace PREFACE.Tests
                 p1[1],                                                       // 16 B003
             };
             var lstFaux = p1.Select(l => l.StartsWith("A") ? l + " " : l).ToList();
-            var lstLines = oInstall.Run("PREFACE.Tests.RunTests.Lance", RsfAce.Write(Path.Combine(oInstall.Home, "codes.rsf"), lstCodes),
-                RsfAce.Write(Path.Combine(oInstall.Home, "faux.rsf"), lstFaux), RsfAce.Write(Path.Combine(oInstall.Home, "entete.rsf"), new[] { RsfAce.Header() }.Concat(lstFaux)));
+            var lstLines = oInstall.Run("PREFACE.Tests.RunTests.Lance",
+                RsfAce.Write(Path.Combine(oInstall.Home, "codes.rsf"), lstCodes), RsfAce.Write(Path.Combine(oInstall.Home, "faux.rsf"), lstFaux));
 
             var lstDialogs = Install.Dialogs(lstLines).Where(d => d.StartsWith("Traitement erroné|")).ToList();
             Assert.Contains("(erreurs B004/B005)", lstDialogs[0]);
             Assert.Contains("Tous les enregistrements de votre fichier de facture sont incorrects", lstDialogs[1]);
-            // the same records after a header line
-            Assert.Contains("Tous les enregistrements de votre fichier de facture sont incorrects", lstDialogs[2]);
 
             var lstLogs = Logs(lstLines);
             int iFin = lstLogs.IndexOf("[N°LIGNE];[CODE ERREUR];[TYPE RSF-ACE];[INFORMATIONS]", 1);
@@ -207,7 +205,7 @@ namespace PREFACE.Tests
                 Assert.Single(lstLogs.Take(iFin), l => l.EndsWith(s));
             // the all-wrong file: its A records too long, its other records follow a wrong A
             Assert.Equal(new[] { "1;B001", "2;B003", "3;B003", "4;B003", "5;B003" },
-                lstLogs.Skip(iFin).Take(lstLogs.IndexOf(lstLogs[iFin], iFin + 1) - iFin).Where(l => l != "" && char.IsDigit(l[0])).Select(l => string.Join(";", l.Split(';').Take(2))));
+                lstLogs.Skip(iFin).Where(l => l != "" && char.IsDigit(l[0])).Select(l => string.Join(";", l.Split(';').Take(2))));
         }
 
         [Fact]

@@ -178,7 +178,7 @@ namespace Quatevia.PIVOINE.SERVICE
                 {
                     // créer le flux
                     if (fs == null)
-                        fs = new FileStream(TabBin, FileMode.Open, FileAccess.Read);
+                        fs = new FileStream(TabBin, FileMode.Open);
 
                     // lecture du flux
                     if (br == null)
