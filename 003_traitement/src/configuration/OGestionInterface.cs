@@ -36,8 +36,6 @@ namespace configuration
 			try
 			{
 				sPer = RecupPer();
-				if(sPer != "6" && sPer != "3" && sPer != "1" )		// si autre chose que mois, trimestre ou semestre retenu, alors prise en compte du mois
-					sPer = "1";
 				sSymb = RecupSymb( sPer );
 				iInc = Convert.ToInt32( sPer );
 
@@ -78,7 +76,10 @@ namespace configuration
 		#region fonctions privees
 		private string RecupPer()
 		{			
-			return RecupVariableSetting("periode");
+			string sPer = RecupVariableSetting("periode");
+			if(sPer != "6" && sPer != "3" && sPer != "1" )		// si autre chose que mois, trimestre ou semestre retenu, alors prise en compte du mois
+				sPer = "1";
+			return sPer;
 		}
 		private string RecupAnRef()
 		{
@@ -115,15 +116,12 @@ namespace configuration
 		{
 			string sPeriode = OPeriode.Text;
 			int iValeur;
-			string sPer = RecupPer();
-			if(sPer != "6" && sPer != "3" && sPer != "1" )		// comme CreaPeriode : prise en compte du mois
-				sPer = "1";
 			if(sPeriode.Trim() != string.Empty && OPeriode.Items.Contains(sPeriode))
 			{
-				iValeur = (OPeriode.Items.IndexOf(sPeriode) + 1) * Convert.ToInt32(sPer);
+				iValeur = (OPeriode.Items.IndexOf(sPeriode) + 1) * Convert.ToInt32(RecupPer());
 			}
 			else
-				iValeur = (OPeriode.SelectedIndex + 1) * Convert.ToInt32(sPer);
+				iValeur = (OPeriode.SelectedIndex + 1) * Convert.ToInt32(RecupPer());
 			
 			if(iValeur < 0)
 				iValeur = 1;
