@@ -76,7 +76,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
         /// <summary>
         /// Obtient ou définit la méthode déléguée d'enregistrement des informations lors de la sauvegarde ou la restauration
         /// </summary>
-        public static ParamRepertoire.DelegEnregistrer MethodeDelegEnregistrer
+        public static DelegEnregistrer MethodeDelegEnregistrer
         {
             get
             {
@@ -95,7 +95,7 @@ namespace Quatevia.Commun.ParametrageRepertoire
         /// variables privées utilisées par les propriétés pour transmettre les informations du paramétrage.
         /// </summary>
         private static string _fichierVerifPresence = "";
-        private static ParamRepertoire.DelegEnregistrer _delegEnregistrer;
+        private static DelegEnregistrer _delegEnregistrer;
         #endregion
 
         #region Constructeurs
