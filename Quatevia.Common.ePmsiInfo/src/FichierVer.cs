@@ -93,9 +93,9 @@ namespace Quatevia.Common.ePmsiInfo
             valeur = valeur.Trim();
             if (this.listeElemMsg.ContainsKey(cle))
             {
-                throw new Exception("La dernière signature calculée est : " + cle + " Valeur = " + listeElemMsg[cle.ToString()]);
+                throw new Exception("La dernière signature calculée est : " + cle + " Valeur = " + listeElemMsg[cle]);
             }
-            this.listeElemMsg.Add(cle.ToString(), valeur);
+            this.listeElemMsg.Add(cle, valeur);
         }
         /// <summary>
         /// Générer le fichier ver
@@ -111,7 +111,7 @@ namespace Quatevia.Common.ePmsiInfo
             {
                 foreach (string key in listeElemMsg.Keys)
                 {
-                    fw.WriteLine(key + "=" + listeElemMsg[key].ToString());
+                    fw.WriteLine(key + "=" + listeElemMsg[key]);
                 }
             }
             catch (Exception e)

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace Quatevia.Common.ePmsiInfo
 {
     /// <summary>
-    /// Description résumée de GerInfoPMSI.
+    /// Description résumée de GetInfoPMSI.
     /// </summary>
     public class GetInfoPMSI
     {
@@ -67,7 +67,7 @@ namespace Quatevia.Common.ePmsiInfo
         {
             get
             {
-                return ((ParamInfoPMSI) paramInfoPMSI);
+                return (paramInfoPMSI);
             }
         }
         #endregion
@@ -149,8 +149,8 @@ namespace Quatevia.Common.ePmsiInfo
             {
                 sUrl = this.RenseigneUrl();
                 l_uri = new System.Uri(sUrl);
-                bool bCursor = false;
-                while ( !bCursor )
+                bool bRecu = false;
+                while ( !bRecu )
                 {
                     try
                     {
@@ -207,7 +207,7 @@ namespace Quatevia.Common.ePmsiInfo
                             
                         }
 
-                        bCursor = true;
+                        bRecu = true;
 
                     }
                     catch ( WebException eW )
@@ -324,17 +324,17 @@ namespace Quatevia.Common.ePmsiInfo
             string strRet = null;
 
             strRet = AdresseServeur.Renseigne(CstEPmsiInfo.paramUrl.adress);
-            strRet += "finess=";
+            strRet += CstEPmsiInfo.paramUrl.finess;
             strRet += this.paramInfoPMSI.Finess;
-            strRet += "&year=";
+            strRet += CstEPmsiInfo.paramUrl.annee;
             strRet = strRet + this.paramInfoPMSI.Annee;
-            strRet += "&champ=";
+            strRet += CstEPmsiInfo.paramUrl.champPmsi;
             strRet = strRet + this.paramInfoPMSI.ChampDuPMSI;
-            strRet += "&period=";
+            strRet += CstEPmsiInfo.paramUrl.periode;
             strRet = strRet + this.paramInfoPMSI.Periode;
-            strRet += "&statut=";
+            strRet += CstEPmsiInfo.paramUrl.statutEtab;
             strRet = strRet + this.paramInfoPMSI.StatutEtablissement;
-            strRet += "&fileType=";
+            strRet += CstEPmsiInfo.paramUrl.typeFichier;
             strRet = strRet + this.paramInfoPMSI.TypeFichier;
 
             return strRet;

@@ -102,8 +102,8 @@ namespace Quatevia.Common.ePmsiInfo
                     Url = RenseigneUrl();
                     oUrl = new Uri(Url);
 
-                    bool bLucas = false;
-                    while (!bLucas)
+                    bool bRecu = false;
+                    while (!bRecu)
                     {
                         try
                         {
@@ -125,16 +125,16 @@ namespace Quatevia.Common.ePmsiInfo
                             {
                                 sChaineTmp = "";
                             }
-                            bLucas = true;
+                            bRecu = true;
                         }
                         catch (WebException ex)
                         {
                             if (ex.Response is HttpWebResponse)
                             {
                                 var resp = (HttpWebResponse)ex.Response;
-                                if (resp.StatusCode.Equals(HttpStatusCode.ProxyAuthenticationRequired))
+                                if (resp.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                                 {
-                                    if (this.LoginWindow().Equals(DialogResult.Cancel))
+                                    if (this.LoginWindow() == DialogResult.Cancel)
                                     {
                                         break;
                                     }

@@ -46,7 +46,7 @@ namespace Quatevia.Common.ePmsiInfo
             string s = objSr.ReadLine();
             objSr.Close();
 
-            return (s == this.EcrireFichier(sNomFic));
+            return (s == this.CalculSignature(sNomFic));
         }
 
         public bool VerifSignList(string[] sListFic, string sNomSignRef)
@@ -96,15 +96,15 @@ namespace Quatevia.Common.ePmsiInfo
         /// <summary>
         /// Permet aussi de tester la valeur de retour de la signature ePMSI (cas du http:TESTFLUX)
         /// </summary>
-        private string EcrireFichier(string o)
+        private string CalculSignature(string sNomFic)
         {
             string sVersion = "";
-            if ( o == null )
+            if ( sNomFic == null )
             {
-                throw new ArgumentNullException(o, "Le fichier " + o + " n'est pas renseigné.");
+                throw new ArgumentNullException(sNomFic, "Le fichier " + sNomFic + " n'est pas renseigné.");
             }
 
-            FileStream f = new FileStream(o, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+            FileStream f = new FileStream(sNomFic, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 
             MD5 md5 = new MD5CryptoServiceProvider();
 			
@@ -133,10 +133,10 @@ namespace Quatevia.Common.ePmsiInfo
             {
                 for ( int p = 0; p < saLstFic.Length; p++ )
                 {
-                    objSw.WriteLine(EcrireFichier(saLstFic[p]));
+                    objSw.WriteLine(CalculSignature(saLstFic[p]));
                 }
             }
-            sVersion = EcrireFichier(tempColFic.BasePath + "_THESAUS.txt");
+            sVersion = CalculSignature(tempColFic.BasePath + "_THESAUS.txt");
             tempColFic.Delete();
             return sVersion;
         }
@@ -158,10 +158,10 @@ namespace Quatevia.Common.ePmsiInfo
             //si c'est une division de 2 on travaille sur les restes
             if ( nombre / 2 == 0 )
             {
-                return Convert.ToString((int) nombre % 2).PadLeft(nBits, '0');
+                return Convert.ToString(nombre % 2).PadLeft(nBits, '0');
             }
             //réapplique la fonction récursive tant que N n'est pas divisible par 2.
-            return Convertir(nombre / 2, nBits - 1) + Convert.ToString((int) nombre % 2);
+            return Convertir(nombre / 2, nBits - 1) + Convert.ToString(nombre % 2);
 
         }
 
