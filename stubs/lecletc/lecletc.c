@@ -1,6 +1,6 @@
 /*
  * Stand-in for lecletc.dll, the invoice-record control library called by PREFACE
- * (traitement.OControl.leclc), written from its callers. Built by 003_traitement/PREFACE.csproj
+ * (traitement.OControl.leclc), written from its callers. Built by PREFACE/PREFACE.csproj
  * (gcc) into a shared object named lecletc.dll beside PREFACE.exe.
  *
  * int leclc(drep, ficfacture, ficfacttemp, letter, mco)
