@@ -1,9 +1,0 @@
-namespace exportation
-{
-    using commun;
-    using System.Windows.Forms;
-
-    public partial class OExportation 
-    {
-    }
-}

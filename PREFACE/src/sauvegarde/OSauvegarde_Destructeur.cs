@@ -1,8 +1,0 @@
-namespace sauvegarde
-{
-    using commun;
-
-    public partial class OSauvegarde 
-    {
-    }
-}
