@@ -82,11 +82,11 @@ namespace PREFACE.Tests
         /// <summary>The next start: the previous run's reports, help, manual, about, quit.</summary>
         public static void Reprise(string[] args)
         {
-            Robot.Step(() => Robot.Click("fichierTestToolStripMenuItem_Click"));
+            Robot.Step(() => Robot.Click("mniRapportGeneral_Click"));
             Robot.Step(() => Robot.Click("rapportSynthèseToolStripMenuItem_Click"));
             Robot.Step(() => Robot.Click("btAide_Click"));
             Robot.Step(() => Robot.Click("mniManuel_Click"));
-            Robot.Step(() => Robot.Click("mniApps_Click"));
+            Robot.Step(() => Robot.Click("mniApropos_Click"));
             Robot.Step(() => Robot.Click("btQuit_Click"));
         }
 

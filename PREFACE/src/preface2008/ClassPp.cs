@@ -108,10 +108,10 @@ namespace preface2008
                 {
                     using (StreamReader SRSig = new StreamReader(System.Windows.Forms.Application.StartupPath + @"\preface.sig", Encoding.Default))
                     {
-                        string sLore = SRSig.ReadLine();
-                        if (sLore.Contains("signature"))
+                        string sLigne = SRSig.ReadLine();
+                        if (sLigne.Contains("signature"))
                         {
-                            sSignature = sLore.Split(';')[1];
+                            sSignature = sLigne.Split(';')[1];
                         }
                         if (sSignature != OTraitCurr.CalcCtlVersion(OConfCurr, envEPmsi))
                         {
@@ -150,7 +150,7 @@ namespace preface2008
             Color ColFond = new Color();
             try
             {
-                SiModeLamda = OGstCurr.Recuplamda() == "1" ? true : false;
+                SiModeLamda = OGstCurr.Recuplamda() == "1";
                 if (SiModeLamda)
                 {
                     ColFond = Color.FromArgb
@@ -304,7 +304,7 @@ namespace preface2008
                         sLogXML = OTraitCurr.sLogCurrXML;
                         OTraitCurr.GestionLog();
                         OTraitCurr.CopieLog();
-                        fichierTestToolStripMenuItem.PerformClick();
+                        mniRapportGeneral.PerformClick();
 
                     }
                     catch (System.Exception excep)
@@ -344,7 +344,7 @@ namespace preface2008
             }
         }
 
-        private void mniApps_Click(object sender, EventArgs e)
+        private void mniApropos_Click(object sender, EventArgs e)
         {
             try
             {
@@ -366,10 +366,10 @@ namespace preface2008
             String[] lstFichierLog;
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.corresp.txt");
-            if (this.sFicCorresp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sFicCorresp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(sFicCorresp))
@@ -395,13 +395,12 @@ namespace preface2008
             try
             {
                 //Verification de la présence de fichier chargé par le traitement précédent
-                String ficearch = this.sFiness + '.' + this.sAnnee + '.' + this.sTrimestre;
                 String[] lstFichierLog;
                 lstFichierLog = Directory.GetFiles(OConfCurr.sDirExp, @"*.zip");
-                if (this.sFicExp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+                if (this.sFicExp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
                 {
                     MessageBox.Show("Vous allez exporter les données du traitement précédent", "Export du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    this.sFicExp = lstFichierLog[0].ToString();
+                    this.sFicExp = lstFichierLog[0];
                 }
 
                 System.IO.FileInfo FileEchange = new FileInfo(sFicExp);
@@ -456,13 +455,12 @@ namespace preface2008
             try
             {
                 //Verification de la présence de fichier chargé par le traitement précédent
-                String ficearch = this.sFiness + '.' + this.sAnnee + '.' + this.sTrimestre;
                 String[] lstFichierLog;
                 lstFichierLog = Directory.GetFiles(OConfCurr.sDirExp, @"*.zip");
-                if (this.sFicExp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+                if (this.sFicExp == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
                 {
                     MessageBox.Show("Vous allez transmettre les données du traitement précédent", "Transmission du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    this.sFicExp = lstFichierLog[0].ToString();
+                    this.sFicExp = lstFichierLog[0];
                 }
 
                 try
@@ -516,7 +514,7 @@ namespace preface2008
             String ligne = FicRsf.ReadLine();
             try
             {
-                while (ligne != null && ligne.Trim().Length <= 104)
+                while (ligne != null && ligne.Trim().Length <= commun.facture.ORSF.TAILLEMIN)
                 {
                     ligne = FicRsf.ReadLine();
                 }
@@ -713,16 +711,16 @@ namespace preface2008
             }
         }
 
-        private void fichierTestToolStripMenuItem_Click(object sender, EventArgs e)
+        private void mniRapportGeneral_Click(object sender, EventArgs e)
         {
             String sNomlog = "Rapport d'erreur du logiciel PREFACE";
             String[] lstFichierLog;
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.xml");
-            if (this.sLogXML == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sLogXML == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 sNomlog = sNomlog + " du précédent traitement";
-                this.sLogXML = lstFichierLog[0].ToString();
+                this.sLogXML = lstFichierLog[0];
             }
             traitement.rapport.OFrmLog frmView = new traitement.rapport.OFrmLog(sNomlog);
             try
@@ -744,10 +742,10 @@ namespace preface2008
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.rsf.log.txt");
 
-            if (this.sLogPreTt == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sLogPreTt == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(sLogPreTt))
@@ -774,10 +772,10 @@ namespace preface2008
             String[] lstFichierLog;
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.rsf.err.txt");
-            if (this.sLogPreTtErr == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sLogPreTtErr == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(this.sLogPreTtErr))
@@ -794,10 +792,10 @@ namespace preface2008
             String[] lstFichierLog;
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.ctlrsf.log.txt");
-            if (this.sLogCtlRSF == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sLogCtlRSF == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(sLogCtlRSF))
@@ -825,10 +823,10 @@ namespace preface2008
             String[] lstFichierLog;
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.ctlrsf.err.txt");
-            if (this.sErrCtlRSF == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sErrCtlRSF == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(this.sErrCtlRSF))
@@ -862,10 +860,10 @@ namespace preface2008
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.fact.err.txt");
 
-            if (this.sLogFactDet == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sLogFactDet == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(sLogFactDet))
@@ -892,10 +890,10 @@ namespace preface2008
             String[] lstFichierLog;
             //recherche de log dans le dossier de log
             lstFichierLog = Directory.GetFiles(OConfCurr.sDirLog, @"*.fact.log.txt");
-            if (this.sLogFact == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0].ToString() != string.Empty)
+            if (this.sLogFact == string.Empty && lstFichierLog.Length > 0 && lstFichierLog[0] != string.Empty)
             {
                 MessageBox.Show("Vous allez visualiser le rapport du traitement précédent", "Rapport du traitement précédent", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                commun.ODocument.Ouvrir(lstFichierLog[0].ToString());
+                commun.ODocument.Ouvrir(lstFichierLog[0]);
                 return;
             }
             if (File.Exists(sLogFact))
@@ -977,16 +975,16 @@ namespace preface2008
         private System.Windows.Forms.ComboBox cbAnnee;
         private System.Windows.Forms.ComboBox cbPeriode;
         private System.Windows.Forms.MenuStrip menuStrip1;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem mniVisualisation;
         private System.Windows.Forms.ToolStripMenuItem mniLogTtPrel;
         private System.Windows.Forms.ToolStripMenuItem mniLogFact;
         private System.Windows.Forms.ToolStripMenuItem paramétrageToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mniParamDir;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
+        private System.Windows.Forms.ToolStripMenuItem mniAide;
         private System.Windows.Forms.ToolStripMenuItem mniManuel;
         private System.Windows.Forms.ToolStripMenuItem mniApropos;
         private System.Windows.Forms.ToolStripMenuItem mniFicCorresp;
-        private System.Windows.Forms.ToolStripMenuItem fichierTestToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mniRapportGeneral;
         private System.Windows.Forms.ToolStripMenuItem rapportSynthèseToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem lignesEnErreurToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem mniControlesRSFACE;
@@ -1001,7 +999,7 @@ namespace preface2008
         private System.Windows.Forms.ToolTip ttFrmPp;
         private System.Windows.Forms.Label lAide;
         private System.Windows.Forms.ComboBox cbLstFinessAutor;
-        private System.Windows.Forms.Label lstFinesAutor;
+        private System.Windows.Forms.Label lbLstFinessAutor;
         private System.Windows.Forms.GroupBox gbParamEnvPMSI;
         private System.Windows.Forms.RadioButton rbEnvirDEVEL;
         private System.Windows.Forms.RadioButton rbEnvirVALID;
@@ -1028,8 +1026,8 @@ namespace preface2008
             this.cbAnnee = new System.Windows.Forms.ComboBox();
             this.cbPeriode = new System.Windows.Forms.ComboBox();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
-            this.fichierTestToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.mniVisualisation = new System.Windows.Forms.ToolStripMenuItem();
+            this.mniRapportGeneral = new System.Windows.Forms.ToolStripMenuItem();
             this.mniLogTtPrel = new System.Windows.Forms.ToolStripMenuItem();
             this.rapportSynthèseToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.lignesEnErreurToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -1042,7 +1040,7 @@ namespace preface2008
             this.mniFicCorresp = new System.Windows.Forms.ToolStripMenuItem();
             this.paramétrageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mniParamDir = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.mniAide = new System.Windows.Forms.ToolStripMenuItem();
             this.mniManuel = new System.Windows.Forms.ToolStripMenuItem();
             this.mniApropos = new System.Windows.Forms.ToolStripMenuItem();
             this.bLAMDA = new System.Windows.Forms.Button();
@@ -1052,7 +1050,7 @@ namespace preface2008
             this.ttFrmPp = new System.Windows.Forms.ToolTip(this.components);
             this.lAide = new System.Windows.Forms.Label();
             this.cbLstFinessAutor = new System.Windows.Forms.ComboBox();
-            this.lstFinesAutor = new System.Windows.Forms.Label();
+            this.lbLstFinessAutor = new System.Windows.Forms.Label();
             this.gbParamEnvPMSI = new System.Windows.Forms.GroupBox();
             this.rbEnvirDEVEL = new System.Windows.Forms.RadioButton();
             this.rbEnvirVALID = new System.Windows.Forms.RadioButton();
@@ -1202,35 +1200,35 @@ namespace preface2008
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem1,
+            this.mniVisualisation,
             this.paramétrageToolStripMenuItem,
-            this.toolStripMenuItem2});
+            this.mniAide});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(599, 24);
             this.menuStrip1.TabIndex = 73;
             this.menuStrip1.Text = "menuStrip1";
             // 
-            // toolStripMenuItem1
+            // mniVisualisation
             // 
-            this.toolStripMenuItem1.Checked = true;
-            this.toolStripMenuItem1.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.toolStripMenuItem1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.fichierTestToolStripMenuItem,
+            this.mniVisualisation.Checked = true;
+            this.mniVisualisation.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.mniVisualisation.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mniRapportGeneral,
             this.mniLogTtPrel,
             this.mniControlesRSFACE,
             this.mniLogFact,
             this.mniFicCorresp});
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(85, 20);
-            this.toolStripMenuItem1.Text = "Visualisation";
+            this.mniVisualisation.Name = "mniVisualisation";
+            this.mniVisualisation.Size = new System.Drawing.Size(85, 20);
+            this.mniVisualisation.Text = "Visualisation";
             // 
-            // fichierTestToolStripMenuItem
+            // mniRapportGeneral
             // 
-            this.fichierTestToolStripMenuItem.Name = "fichierTestToolStripMenuItem";
-            this.fichierTestToolStripMenuItem.Size = new System.Drawing.Size(295, 22);
-            this.fichierTestToolStripMenuItem.Text = "Rapport général";
-            this.fichierTestToolStripMenuItem.Click += new System.EventHandler(this.fichierTestToolStripMenuItem_Click);
+            this.mniRapportGeneral.Name = "mniRapportGeneral";
+            this.mniRapportGeneral.Size = new System.Drawing.Size(295, 22);
+            this.mniRapportGeneral.Text = "Rapport général";
+            this.mniRapportGeneral.Click += new System.EventHandler(this.mniRapportGeneral_Click);
             // 
             // mniLogTtPrel
             // 
@@ -1325,14 +1323,14 @@ namespace preface2008
             this.mniParamDir.Text = "Paramétrage des dossiers";
             this.mniParamDir.Click += new System.EventHandler(this.mniParamDir_Click);
             // 
-            // toolStripMenuItem2
+            // mniAide
             // 
-            this.toolStripMenuItem2.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mniAide.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mniManuel,
             this.mniApropos});
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.Size = new System.Drawing.Size(24, 20);
-            this.toolStripMenuItem2.Text = "?";
+            this.mniAide.Name = "mniAide";
+            this.mniAide.Size = new System.Drawing.Size(24, 20);
+            this.mniAide.Text = "?";
             // 
             // mniManuel
             // 
@@ -1346,7 +1344,7 @@ namespace preface2008
             this.mniApropos.Name = "mniApropos";
             this.mniApropos.Size = new System.Drawing.Size(179, 22);
             this.mniApropos.Text = "A propos";
-            this.mniApropos.Click += new System.EventHandler(this.mniApps_Click);
+            this.mniApropos.Click += new System.EventHandler(this.mniApropos_Click);
             // 
             // bLAMDA
             // 
@@ -1408,15 +1406,15 @@ namespace preface2008
             this.cbLstFinessAutor.Size = new System.Drawing.Size(368, 21);
             this.cbLstFinessAutor.TabIndex = 79;
             // 
-            // lstFinesAutor
+            // lbLstFinessAutor
             // 
-            this.lstFinesAutor.AutoSize = true;
-            this.lstFinesAutor.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lstFinesAutor.Location = new System.Drawing.Point(137, 194);
-            this.lstFinesAutor.Name = "lstFinesAutor";
-            this.lstFinesAutor.Size = new System.Drawing.Size(235, 15);
-            this.lstFinesAutor.TabIndex = 78;
-            this.lstFinesAutor.Text = "Liste des FINESS géographiques affiliés : ";
+            this.lbLstFinessAutor.AutoSize = true;
+            this.lbLstFinessAutor.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lbLstFinessAutor.Location = new System.Drawing.Point(137, 194);
+            this.lbLstFinessAutor.Name = "lbLstFinessAutor";
+            this.lbLstFinessAutor.Size = new System.Drawing.Size(235, 15);
+            this.lbLstFinessAutor.TabIndex = 78;
+            this.lbLstFinessAutor.Text = "Liste des FINESS géographiques affiliés : ";
             // 
             // gbParamEnvPMSI
             // 
@@ -1480,7 +1478,7 @@ namespace preface2008
             this.Controls.Add(this.gbParamEnvPMSI);
             this.Controls.Add(this.lAide);
             this.Controls.Add(this.cbLstFinessAutor);
-            this.Controls.Add(this.lstFinesAutor);
+            this.Controls.Add(this.lbLstFinessAutor);
             this.Controls.Add(this.gbLAMDA);
             this.Controls.Add(this.cbLAMDA);
             this.Controls.Add(this.cbAnnee);
