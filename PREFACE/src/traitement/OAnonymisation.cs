@@ -92,7 +92,7 @@ namespace traitement
         private string sSignCurr;
 
         //declaration de l'objet de type Magic
-        private Magic m;
+        private Magic OMagic;
 
         #endregion variable
 
@@ -105,7 +105,7 @@ namespace traitement
         {
             ORSFCurr = new ORSFType();
             sbInter = new StringBuilder(255);
-            m = new Magic();
+            OMagic = new Magic();
         }
 
         #endregion constructeur
@@ -264,7 +264,7 @@ namespace traitement
             try
             {
                 MyFileEntAno = new System.IO.StreamWriter(sFicAnoTemp, false, Encoding.Default);
-                m.Init();
+                OMagic.Init();
 
                 //première ligne
                 if ((enrgt = MyFileExtract.ReadLine()) != null)
@@ -344,7 +344,7 @@ namespace traitement
                 sDateEnt = null;
                 sDateSor = null;
                 sSession = null;
-                m.Cleanup();
+                OMagic.Cleanup();
             }
         }
 
@@ -376,7 +376,7 @@ namespace traitement
                     ORSFCurr.Typage(enrgt.Substring(0, 1));
 
                     // une ligne X de 59 caractères n'est pas reprise
-                    if (!(enrgt.Length == 59 && ORSFCurr.sFmt == "X"))
+                    if (!(enrgt.Length == ORSF.ENTETE && ORSFCurr.sFmt == "X"))
                     {
                         //Si le type de l'enrgt saisi est egal à "A"
                         if (ORSFCurr.sFmt == "A")
@@ -477,7 +477,7 @@ namespace traitement
 
             string sEntreeExtract = string.Empty, sEntreeAnoGf = string.Empty, enrgtDelai = string.Empty, enrgtfmt = string.Empty, sFiness = string.Empty, sCodeGeoLocal = string.Empty;
 
-            string sign = string.Empty;
+            string sTypeEnrgt = string.Empty;
 
             try
             {
@@ -493,9 +493,9 @@ namespace traitement
                     enrgtfmt = sEntreeExtract.Substring(1);
                     ORafaella.Init(enrgtfmt);
 
-                    sign = ORafaella.sTYPE_ENRGT;
+                    sTypeEnrgt = ORafaella.sTYPE_ENRGT;
 
-                    if (sign == "A")
+                    if (sTypeEnrgt == "A")
                     {
                         //calcul du code géographique à partir du code postal
                         sCodeGeoLocal = CodeGeoLocal.CodePost2CodeGeo(ORafaella.sCODEPOST, OCnfCurr.sDirTab + "\\codegeog.tab");
@@ -508,13 +508,13 @@ namespace traitement
 
                         MyFileEntAnoSortant.WriteLine("{0}{1}{2}{3}{4}", sDebut, sCodeGeoLocal, ORafaella.scodeCiv_CodeGestion_FMT, string.Empty.PadLeft(32, ' '), ORafaella.sFIN_FMT);
                     }
-                    else if ((sign == "B") || (sign == "C") || (sign == "M") || (sign == "H") || (sign == "P"))
+                    else if ((sTypeEnrgt == "B") || (sTypeEnrgt == "C") || (sTypeEnrgt == "M") || (sTypeEnrgt == "H") || (sTypeEnrgt == "P"))
                     {
                         enrgtDelai = MyFileDelai.ReadLine();
 
                         MyFileEntAnoSortant.WriteLine("{0}{1}{2}{3}{4}", enrgtfmt.Substring(0, 8), string.Empty.PadLeft(2, ' '), enrgtfmt.Substring(8, 29), enrgtDelai, enrgtfmt.Substring(42));
                     }
-                    else if ((sign == "L"))
+                    else if ((sTypeEnrgt == "L"))
                     {
                         enrgtDelai = MyFileDelai.ReadLine();
 
@@ -574,10 +574,10 @@ namespace traitement
         {
             try
             {
-                m.VidHosp = sEnrgt;
-                m.Process();
+                OMagic.VidHosp = sEnrgt;
+                OMagic.Process();
 
-                sSignCurr = m.AnoHosp;
+                sSignCurr = OMagic.AnoHosp;
             }
 
             //Capturer les erreurs

@@ -170,7 +170,7 @@ namespace traitement
             try
             {
                 // Uses the same copy, overwrite and delete sequence as the rsfa rewrite.
-                string[] files = files = Directory.GetFiles(OConf.sDirSauvOut, "*.ano-ace");
+                string[] files = Directory.GetFiles(OConf.sDirSauvOut, "*.ano-ace");
                 if (files.Length == 0)
                 {
                     throw new Exception("Pas de fichier définitif ANO-ACE généré");
@@ -222,7 +222,7 @@ namespace traitement
         {
             try
             {
-                string[] files = files = Directory.GetFiles(OConf.sDirSauvOut, "*.rsfa");
+                string[] files = Directory.GetFiles(OConf.sDirSauvOut, "*.rsfa");
                 if (files.Length == 0)
                 {
                     throw new Exception("Pas de fichier définitif RSFA généré");

@@ -19,14 +19,14 @@ namespace traitement
     public class OTtPrel
     {
         private OConfig CnfCurr;
-        private bool LigErrEGLigFic;
+        private bool TtOk;
         private string FicLog = string.Empty;
         private string FicErr = string.Empty;
         private string FicGen = string.Empty;
         private string FicDelai = string.Empty;
         private string FicUtil = string.Empty;
         // Ligne d'entête du fichier d'entrée
-        private string EnTeteFichierEntree = string.Empty.PadLeft(59);
+        private string EnTeteFichierEntree = string.Empty.PadLeft(ORSF.ENTETE);
         private string _sFicCorr;
         private string _sFiness;
         private List<CtrlFiness> _lstFINESS;
@@ -87,12 +87,12 @@ namespace traitement
         }
 
         /// <summary>
-        /// Booléen indiquant si le traitement a rencontré une erreur
+        /// Booléen indiquant si au moins un enregistrement est exploitable (faux : tous sont en erreur)
         /// </summary>
         public bool bTtOk
         {
-            get { return LigErrEGLigFic; }
-            set { LigErrEGLigFic = value; }
+            get { return TtOk; }
+            set { TtOk = value; }
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace traitement
                         if (sLig.Length > 39)
                         {
                             OEnrgt.Typage(sLig.Substring(0, 1));
-                            if (sLig.Length == 59)
+                            if (sLig.Length == ORSF.ENTETE)
                             {
                                 EnTeteFichierEntree = sLig;
                             }
@@ -230,9 +230,9 @@ namespace traitement
                                     sNumRsfAce = sLig.Substring(OEnrgt.iPosNumAss, OFmtRSF_A2008.LG_NUM_SECU);
                                     zLigTmpEGErr = false;
                                 }
-                                else if (sLig.Substring(OEnrgt.iPosFiness, 9) != sFiness)
+                                else if (sLig.Substring(OEnrgt.iPosFiness, ORSF.TAILLE_FINESS) != sFiness)
                                 {
-                                    sw_err.WriteLine("{0};B004;RSF-ACE {1};{2} : FINESS fourni, {3} : FINESS attendu", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFiness, 9), sFiness });
+                                    sw_err.WriteLine("{0};B004;RSF-ACE {1};{2} : FINESS fourni, {3} : FINESS attendu", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFiness, ORSF.TAILLE_FINESS), sFiness });
                                     cptLignesFIness++;
                                     sNumRsfAce = sLig.Substring(OEnrgt.iPosNumAss, OFmtRSF_A2008.LG_NUM_SECU);
                                     zLigTmpEGErr = false;
@@ -249,9 +249,9 @@ namespace traitement
                                     zLigTmpEGErr = false;
                                 }
                                 //Contrôle existence du FINESS géographique 
-                                else if (OlstFiness.Find(h => h.NoFinessEta == sLig.Substring(OEnrgt.iPosFinessGeo, 9)) == null)
+                                else if (OlstFiness.Find(h => h.NoFinessEta == sLig.Substring(OEnrgt.iPosFinessGeo, ORSF.TAILLE_FINESS)) == null)
                                 {
-                                    sw_err.WriteLine("{0};B005;RSF-ACE {1};{2} : FINESS fourni, {3} : FINESS géographiques affiliés", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFinessGeo, 9), sListFinessAutorises });
+                                    sw_err.WriteLine("{0};B005;RSF-ACE {1};{2} : FINESS fourni, {3} : FINESS géographiques affiliés", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFinessGeo, ORSF.TAILLE_FINESS), sListFinessAutorises });
                                     cptLignesFIness_geo++;
                                     sNumRsfAce = sLig.Substring(OEnrgt.iPosNumAss, OFmtRSF_A2008.LG_NUM_SECU);
                                     zLigTmpEGErr = false;
@@ -282,9 +282,9 @@ namespace traitement
                                 cptLignesInconnues++;
                             }
                             //Contrôle du FINESS
-                            else if (sLig.Substring(OEnrgt.iPosFiness, 9) != sFiness)
+                            else if (sLig.Substring(OEnrgt.iPosFiness, ORSF.TAILLE_FINESS) != sFiness)
                             {
-                                sw_err.WriteLine("{0};B004;RSF-ACE {1};{2} : FINESS fourni, {3} : FINESS attendu", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFiness, 9), sFiness });
+                                sw_err.WriteLine("{0};B004;RSF-ACE {1};{2} : FINESS fourni, {3} : FINESS attendu", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFiness, ORSF.TAILLE_FINESS), sFiness });
                                 cptLignesFIness++;
                             }
                             //Contrôle de la présence de caractères illicites
@@ -299,9 +299,9 @@ namespace traitement
                             else
                             {
                                 //Contrôle de l'intégrité du FINESS géo
-                                if (OlstFiness.Find(h => h.NoFinessEta == sLig.Substring(OEnrgt.iPosFinessGeo, 9)) == null)
+                                if (OlstFiness.Find(h => h.NoFinessEta == sLig.Substring(OEnrgt.iPosFinessGeo, ORSF.TAILLE_FINESS)) == null)
                                 {
-                                    sw_err.WriteLine("{0};B005;RSF-ACE {1};{2} : FINESS géographique fourni, {3} : FINESS géographiques affiliés", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFinessGeo, 9), sListFinessAutorises });
+                                    sw_err.WriteLine("{0};B005;RSF-ACE {1};{2} : FINESS géographique fourni, {3} : FINESS géographiques affiliés", new object[] { cptLigLue.ToString("########0"), OEnrgt.sFmt, sLig.Substring(OEnrgt.iPosFinessGeo, ORSF.TAILLE_FINESS), sListFinessAutorises });
                                     cptLignesFIness_geo++;
                                 }
                                 // Ecriture de la ligne dans le fichier temporaire RSF-ACE
@@ -414,7 +414,7 @@ namespace traitement
                                         sbNumEntreeOrig.Clear();
                                         sbNumEntreeNew.Clear();
                                         sbNumEntreeOrig.Append(sLigne.Substring(OFmtRSFACE_A_2017.POS_NUM_ENTREE, OFmtRSFACE_A_2017.LG_NUM_ENTREE));
-                                        sbNumEntreeNew.Append(iNumEntreeUnique.ToString().PadLeft(9, '0'));
+                                        sbNumEntreeNew.Append(iNumEntreeUnique.ToString().PadLeft(OFmtRSFACE_A_2017.LG_NUM_ENTREE, '0'));
                                         sw_cor.WriteLine("{0};{1}", sbNumEntreeOrig.ToString(), sbNumEntreeNew.ToString());
                                         dicNumSeqNumEntree.Add(sbNumEntreeNew.ToString(1, OFmtRSFACE_A_2017.LG_NUM_SEQUENTIEL), sbNumEntreeOrig.ToString());
                                         sbrlg.Append(sLigne.Substring(OFmtRSFACE_A_2017.POS_NUM_ENTREE + OFmtRSFACE_A_2017.LG_NUM_ENTREE));

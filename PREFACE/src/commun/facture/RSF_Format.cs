@@ -689,7 +689,7 @@ namespace commun.facture
                     this.iLong = 174;
                     this.iLongSus = 174;
                     this.iPosNumAss = OFmtRSFACE_A_2016.POS_NUM_SECU;
-                    this.iPosDat1 = 66;
+                    this.iPosDat1 = OFmtRSFACE_A_2016.POS_DATE_ENT;
                     this.iPosDat2 = OFmtRSFACE_A_2016.POS_DAT_NAIS;
                     break;
                 case "B":
@@ -778,7 +778,7 @@ namespace commun.facture
                     this.iLong = 202;
                     this.iLongSus = 202;
                     this.iPosNumAss = OFmtRSFACE_A_2016.POS_NUM_SECU;
-                    this.iPosDat1 = 84;
+                    this.iPosDat1 = OFmtRSFACE_A_2017.POS_DATE_ENT;
                     this.iPosDat2 = OFmtRSFACE_A_2017.POS_DAT_NAIS;
                     break;
                 case "B":

@@ -239,14 +239,14 @@ namespace Quatevia.PIVOINE.SERVICE
 
                         // on saute de 4 en 4 on teste le premier byte de trTable
                         retour = trTable[indice] != valrech;
-                        while (retour && indice < (fin - deb) * 4)
+                        while (retour && indice < (fin - deb) * tailleelt)
                         {
-                            indice += 4;
-                            if (indice < (fin - deb) * 4)
+                            indice += tailleelt;
+                            if (indice < (fin - deb) * tailleelt)
                                 retour = trTable[indice] != valrech;
                         }
 
-                        if (indice < (fin - deb) * 4)
+                        if (indice < (fin - deb) * tailleelt)
                         {
                             trecodeg = trTable[indice + 1] * 256 * 256 + trTable[indice + 2] * 256 + trTable[indice + 3];
                             return recodeg(trecodeg);
