@@ -10,7 +10,6 @@ namespace Launcher
         /// <summary>
         /// Point d'entrée principal de l'application.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [STAThread]
         static void Main()
         {
@@ -18,7 +17,7 @@ namespace Launcher
             {
                 bool createdNew;
                 string mutexName = Localization.Messages.Get(26728);
-                var m = new Mutex(true, mutexName, out createdNew);
+                var mutex = new Mutex(true, mutexName, out createdNew);
 
                 if (createdNew)
                 {
@@ -26,7 +25,7 @@ namespace Launcher
                     Application.SetCompatibleTextRenderingDefault(false);
                     AppSetup.Initialize();
                     Application.Run(new ClassPp());
-                    m.ReleaseMutex();
+                    mutex.ReleaseMutex();
                 }
                 else
                 {

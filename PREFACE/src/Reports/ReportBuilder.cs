@@ -16,9 +16,9 @@ namespace Reports
             return this.reportFileName;
         }
 
-        public void SetReportName(string e)
+        public void SetReportName(string sParametres)
         {
-            this.reportFileName = DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22850) + e + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22856);
+            this.reportFileName = DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22850) + sParametres + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22856);
         }
 
         public string ReportAlias()
@@ -26,22 +26,22 @@ namespace Reports
             return this.aliasFileName;
         }
 
-        public void SetReportAlias(string e)
+        public void SetReportAlias(string sParametres)
         {
-            this.aliasFileName = DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22890) + e + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22896);
+            this.aliasFileName = DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22890) + sParametres + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22896);
         }
 
-        public void ApplyNames(string e)
+        public void ApplyNames(string sParametres)
         {
-            this.SetReportName(e);
-            this.SetReportAlias(e);
+            this.SetReportName(sParametres);
+            this.SetReportAlias(sParametres);
         }
 
         public void Placeholder()
         {
         }
 
-        public void BuildReport(string e)
+        public void BuildReport(string sDir)
         {
             try
             {
@@ -54,7 +54,7 @@ namespace Reports
                     System.IO.Directory.CreateDirectory(base.TemporyDir);
                 }
                 base.VerifierRSF();
-                this.WriteReportFiles(e);
+                this.WriteReportFiles(sDir);
             }
             catch (System.Exception exception)
             {
@@ -62,14 +62,14 @@ namespace Reports
             }
         }
 
-        private void WriteReportFiles(string e)
+        private void WriteReportFiles(string sDir)
         {
             System.IO.StreamWriter streamWriter = null;
             System.IO.StreamWriter streamWriter2 = null;
             System.IO.StreamReader streamReader = null;
             try
             {
-                streamWriter = new System.IO.StreamWriter(e + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22966) + this.aliasFileName, false);
+                streamWriter = new System.IO.StreamWriter(sDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22966) + this.aliasFileName, false);
                 this.AppendFileLines(base.OutputDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(22978), streamWriter);
                 this.AppendFileLines(base.OutputDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23020), streamWriter);
                 this.AppendFileLines(base.OutputDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23050), streamWriter);
@@ -80,7 +80,7 @@ namespace Reports
                 this.AppendFileLines(base.OutputDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23200), streamWriter);
                 this.AppendFileLines(base.OutputDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23230), streamWriter);
                 streamReader = new System.IO.StreamReader(base.OutputDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23260), System.Text.Encoding.Default);
-                streamWriter2 = new System.IO.StreamWriter(e + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23298) + this.reportFileName, false);
+                streamWriter2 = new System.IO.StreamWriter(sDir + DirectorySettings.cT61Z2rBypEaTf0pFg.BjPjZ3KYN(23298) + this.reportFileName, false);
                 streamWriter2.Write(streamReader.ReadToEnd());
             }
             catch (System.Exception exception)
@@ -104,16 +104,16 @@ namespace Reports
             }
         }
 
-        private void AppendFileLines(string e, System.IO.StreamWriter o)
+        private void AppendFileLines(string sNomFic, System.IO.StreamWriter swFic)
         {
             string text = string.Empty;
-            if (System.IO.File.Exists(e))
+            if (System.IO.File.Exists(sNomFic))
             {
-                using (System.IO.StreamReader streamReader = new System.IO.StreamReader(e, System.Text.Encoding.Default))
+                using (System.IO.StreamReader streamReader = new System.IO.StreamReader(sNomFic, System.Text.Encoding.Default))
                 {
                     while ((text = streamReader.ReadLine()) != null)
                     {
-                        o.WriteLine(text);
+                        swFic.WriteLine(text);
                     }
                 }
             }

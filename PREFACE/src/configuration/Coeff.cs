@@ -21,7 +21,7 @@ namespace configuration
     public class Coeff : Form
     {
         private IContainer components;
-        private Button button2;
+        private Button btAnnuler;
         private Button btValider;
         private GroupBox groupBox2;
         private Label label3;
@@ -108,7 +108,7 @@ namespace configuration
         /// <summary>
         /// Closes without touching the settings, discarding any edits.
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private void btAnnuler_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -124,7 +124,7 @@ namespace configuration
 
         private void InitializeComponent()
         {
-            this.button2 = new Button();
+            this.btAnnuler = new Button();
             this.btValider = new Button();
             this.groupBox2 = new GroupBox();
             this.CoeffTransMars = new QUATEVIATextboxMontant();
@@ -140,16 +140,16 @@ namespace configuration
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // button2
+            // btAnnuler
             // 
-            this.button2.Font = new Font("Microsoft Sans Serif", 11.25F);
-            this.button2.Location = new Point(95, 281);
-            this.button2.Name = "button2";
-            this.button2.Size = new Size(75, 23);
-            this.button2.TabIndex = 6;
-            this.button2.Text = "";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new EventHandler(this.button2_Click);
+            this.btAnnuler.Font = new Font("Microsoft Sans Serif", 11.25F);
+            this.btAnnuler.Location = new Point(95, 281);
+            this.btAnnuler.Name = "btAnnuler";
+            this.btAnnuler.Size = new Size(75, 23);
+            this.btAnnuler.TabIndex = 6;
+            this.btAnnuler.Text = "";
+            this.btAnnuler.UseVisualStyleBackColor = true;
+            this.btAnnuler.Click += new EventHandler(this.btAnnuler_Click);
             // 
             // btValider
             // 
@@ -265,7 +265,7 @@ namespace configuration
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(429, 332);
-            this.Controls.Add(this.button2);
+            this.Controls.Add(this.btAnnuler);
             this.Controls.Add(this.btValider);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.groupBox1);

@@ -42,10 +42,10 @@ namespace configuration
                 FileInfo oFileInfo = new FileInfo(sExecutable);
                 PathApp = oFileInfo.DirectoryName;
                 
-                DirectoryInfo oApplicationDate = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-                string sDirExpApph = oApplicationDate.Parent.FullName + "\\Local Settings\\Application Data";
-                if ((Environment.OSVersion.Platform == PlatformID.Win32Windows) && (!Directory.Exists(sDirExpApph)))
-                    Directory.CreateDirectory(sDirExpApph);
+                DirectoryInfo oApplicationData = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
+                string sDirLocalAppData = oApplicationData.Parent.FullName + "\\Local Settings\\Application Data";
+                if ((Environment.OSVersion.Platform == PlatformID.Win32Windows) && (!Directory.Exists(sDirLocalAppData)))
+                    Directory.CreateDirectory(sDirLocalAppData);
 
                 //Nettoyage des dossiers temporaire à chaque démarrage pour s'assurer que les fichiers soient toujours à jour.
                 //Les fichiers ne sont jamais modifiés.

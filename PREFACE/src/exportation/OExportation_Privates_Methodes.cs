@@ -34,9 +34,9 @@ namespace exportation
             finally
             {
                 // Runs on success or failure, deleting the top-level files and then the folder.
-                foreach (string str2 in Directory.GetFiles(sDestination))
+                foreach (string sFichier in Directory.GetFiles(sDestination))
                 {
-                    File.Delete(str2);
+                    File.Delete(sFichier);
                 }
                 Directory.Delete(sDestination);
             }

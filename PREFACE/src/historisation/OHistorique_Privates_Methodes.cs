@@ -78,7 +78,7 @@ namespace historisation
 
         private string RenvoieLibelle(string NomArchive)
         {
-            string str2;
+            string str;
             try
             {
                 char[] separator = new char[] { '.' };
@@ -88,18 +88,18 @@ namespace historisation
                 // the next six.
                 if (NomArchive.EndsWith("fusion"))
                 {
-                    str2 = "Traitement LAMDA issu d'une fusion avec le FINESS :" + strArray[0] + "  effectué le " + this.RenvoieDate10(strArray[3].Substring(0, 8)) + " à " + this.RenvoieHeurePonct(strArray[3].Substring(8, 6));
+                    str = "Traitement LAMDA issu d'une fusion avec le FINESS :" + strArray[0] + "  effectué le " + this.RenvoieDate10(strArray[3].Substring(0, 8)) + " à " + this.RenvoieHeurePonct(strArray[3].Substring(8, 6));
                 }
                 else
                 {
-                    str2 = "Traitement LAMDA avec le FINESS :" + strArray[0] + "  effectué le " + this.RenvoieDate10(strArray[3].Substring(0, 8)) + " à " + this.RenvoieHeurePonct(strArray[3].Substring(8, 6));
+                    str = "Traitement LAMDA avec le FINESS :" + strArray[0] + "  effectué le " + this.RenvoieDate10(strArray[3].Substring(0, 8)) + " à " + this.RenvoieHeurePonct(strArray[3].Substring(8, 6));
                 }
             }
             catch (Exception exception)
             {
                 throw new Exception("OHistorique > RenvoieLibelle()" + Environment.NewLine + exception.Message, exception.InnerException);
             }
-            return str2;
+            return str;
         }
 
         private System.DateTime RenvoieDateTt(string NomArchive)

@@ -28,8 +28,8 @@ namespace historisation
                 string[] files = Directory.GetFiles(sDossierSauvegarde, string.Format("{0}.{1}.{2}.*.*.out.zip", FINESS, annee, periode));
                 foreach (string str in files)
                 {
-                    OHistorique historique2 = new OHistorique(str);
-                    base.Add(historique2);
+                    OHistorique historique = new OHistorique(str);
+                    base.Add(historique);
                 }
                 base.Sort(new Comparison<OHistorique>(OHistorique.ComparaisonHistoChronoAsc));
                 if (this.Count != 0)

@@ -74,8 +74,8 @@ namespace sauvegarde
                 Quatevia.Common.ePmsiInfo.FichierVer ver;
                 for (int i = 0; i < resultFiles.Count; i++)
                 {
-                    string[] strings = resultFiles[i].ToString().Split(new char[] { '\\', '/' });
-                    string destFileName = strings[strings.Length - 1];
+                    string[] aChemin = resultFiles[i].ToString().Split(new char[] { '\\', '/' });
+                    string destFileName = aChemin[aChemin.Length - 1];
                     // Error, difference and log text files are left out, so they never affect the
                     // signature.
                     if ((!destFileName.EndsWith(".err.txt") && !destFileName.EndsWith(".dif.txt")) && !destFileName.EndsWith(".log.txt"))
@@ -102,10 +102,10 @@ namespace sauvegarde
             {
                 // Runs on success or failure, so the next call starts with an empty folder. Only
                 // top-level files are deleted before the folder is removed.
-                DirectoryInfo info2 = new DirectoryInfo(zipTempFolder);
-                foreach (FileInfo info3 in info2.GetFiles("*.*"))
+                DirectoryInfo oDossier = new DirectoryInfo(zipTempFolder);
+                foreach (FileInfo oFichier in oDossier.GetFiles("*.*"))
                 {
-                    info3.Delete();
+                    oFichier.Delete();
                 }
                 Directory.Delete(zipTempFolder);
             }

@@ -11,7 +11,7 @@ using MapFolder;
 namespace traitement
 {
     /// <summary>
-    /// Classe de monttage d'un disque virtuel 
+    /// Classe de montage d'un disque virtuel 
     /// </summary>
     public class VirtualFoin
     {
@@ -96,7 +96,7 @@ namespace traitement
 
         }
 
-        #region MUONTAGE DISK
+        #region MONTAGE DISK
         /// <summary>
         /// Monte le fichier image Foin comme disque virtuel
         /// </summary>
