@@ -216,8 +216,8 @@ namespace Quatevia.PIVOINE.SERVICE
                     // n dommne le début de la ligne
                     pos = (noligne - 1 ) * offset_file + debutheader;
                     fs.Seek(pos, SeekOrigin.Begin);
-                    int deb = Convert.ToInt32(br.ReadByte() * 256 + br.ReadByte());
-                    int fin = Convert.ToInt32(br.ReadByte() * 256 + br.ReadByte());
+                    int deb = br.ReadByte() * 256 + br.ReadByte();
+                    int fin = br.ReadByte() * 256 + br.ReadByte();
 
                     if ((fin - deb) != 0)
                     {
